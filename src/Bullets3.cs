@@ -1,0 +1,171 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using DG.Tweening;
+
+/// <summary>
+/// Slowing area shell. On impact, every collected enemy takes Harm and gets Turret3's Setspeed.
+/// </summary>
+public class Bullets3 : MonoBehaviour
+{
+    /// <summary>
+    /// 目标
+    /// </summary>
+    public GameObject target;
+    /// <summary>
+    /// 碰撞器
+    /// </summary>
+    public SphereCollider Spcoll;
+    /// <summary>
+    /// 炮弹速度
+    /// </summary>
+    public float speed = 10f;
+
+    /// <summary>
+    /// 判断摧毁
+    /// </summary>
+    private bool move = true;
+    /// <summary>
+    /// 当前身位与目标距离
+    /// </summary>
+    private float distanceToTarget;
+    /// <summary>
+    /// 离地高度
+    /// </summary>
+    [Header("离地高度")]
+    public float YHight;
+
+    /// <summary>
+    /// 父级对象
+    /// </summary>
+    private GameObject ParentAT;
+
+    /// <summary>
+    /// 爆炸敌人组
+    /// </summary>
+    public List<GameObject> enemys = new List<GameObject>();
+
+    /// <summary>
+    /// 获取炮台 
+    /// </summary>
+    /// <param name="TA"></param>
+    public void SetTA(GameObject TA)
+    {
+        ParentAT = TA;
+    }
+
+    /// <summary>
+    /// 设置目标 
+    /// </summary>
+    /// <param name="_target"></param>
+    public void SetTarget(GameObject _target)
+    {
+        Spcoll = gameObject.GetComponent<SphereCollider>();
+        // The trigger radius is taken from Turret3's BlowRanger each time a target is set.
+        Spcoll.radius = Turret3._Instance.BlowRanger;
+        _target.tag = "Attack3";
+        target = _target;
+        if (target == null)
+        {
+            Destroy(gameObject);
+        }
+        else
+        {
+            // Raised targets are aimed 1.5 higher, which widens the hit radius from 0.5 to 2.0.
+            if (target.transform.position.y > 0.5f)
+            {
+                YHight = 1.5f;
+            }
+            else
+            {
+                YHight = 0;
+            }
+            distanceToTarget = Vector3.Distance(transform.position, target.transform.position);
+            StartCoroutine(Shoot());
+        }
+        Audioman.Instance.OnPlay("t3-1", 80);
+    }
+
+    private void Start()
+    {
+        Invoke("CeilingTime2", 2);
+    }
+
+    private void CeilingTime2()
+    {
+        if (target != null)
+        {
+            target.tag = "Enemy";
+        }
+        Destroy(gameObject);
+    }
+
+    IEnumerator Shoot()
+    {
+        while (move)
+        {
+            if (target == null)
+            {
+                Destroy(gameObject);
+            }
+            else
+            {
+                Vector3 TargetHight = target.transform.position;
+                transform.LookAt(new Vector3(TargetHight.x, TargetHight.y + YHight, TargetHight.z));
+                // Tilt is 45 degrees at launch and drops with the remaining distance. At a quarter
+                // of the distance left it is 11.25. It is capped at 42.
+                float eularX = Mathf.Min(1, Vector3.Distance(transform.position, TargetHight) / distanceToTarget) * 45;
+                transform.rotation = transform.rotation * Quaternion.Euler(Mathf.Clamp(-eularX, -42, 42), 0, 0);
+                float distanceThisFrame = Vector3.Distance(transform.position, target.transform.position);
+                if (distanceThisFrame < 0.5f + YHight)
+                {
+                    move = false;
+                    DisBull();
+                }
+                // The step never exceeds the remaining distance.
+                transform.Translate(Vector3.forward * Mathf.Min(speed * Time.deltaTime, distanceThisFrame));
+            }
+            yield return 0;
+        }
+    }
+
+    void Update()
+    {
+        if (target == null)
+        {
+            Destroy(gameObject);
+        }
+    }
+
+    private void DisBull()
+    {
+        // Only the main target's tag is restored. Area victims keep theirs.
+        target.tag = "Enemy";
+        foreach (var i in enemys)
+        {
+            if (i != null)
+            {
+                i.BroadcastMessage("TakeDamage", (int)(ParentAT.GetComponent<Turret3>().Harm * GameManager._Instance.DamageMultipler));
+                // The slow is sent after the damage to every listed enemy still alive.
+                i.BroadcastMessage("SpeedAlter", ParentAT.GetComponent<Turret3>().Setspeed);
+            }
+        }
+        Audioman.Instance.OnPlay("t3-2", 80);
+        Destroy(gameObject, 0.1f);
+    }
+
+    private void OnTriggerEnter(Collider col)
+    {
+        // Any Attack tag counts, so enemies claimed by other shells are also slowed.
+        if (col.CompareTag("Enemy") || col.CompareTag("Attack") || col.CompareTag("Attack1") || col.CompareTag("Attack2")
+            || col.CompareTag("Attack3") || col.CompareTag("Attack4") || col.CompareTag("Attack5") || col.CompareTag("Attack6"))
+        {
+            if (GameManager._Instance.DebugSwitch)
+            {
+                print("OnTriggerEnterEnemy");
+            }
+            // Enemies touched anywhere along the flight stay listed until impact.
+            enemys.Add(col.gameObject);
+        }
+    }
+}

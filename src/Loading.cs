@@ -1,0 +1,31 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class Loading : MonoBehaviour
+{
+    public void StartBtn()
+    {
+        // The flag is set before loading, so only the very first press opens the tutorial scene.
+        if (PlayerPrefs.GetInt("greenhand", 0) == 0)
+        {
+            PlayerPrefs.SetInt("greenhand", 1);
+            LodaGreenHands();
+        }
+        else
+        {
+            Loda();
+        }
+       
+        // Runs after LoadScene is requested; the scene switch itself takes effect at the end of
+        // the frame.
+        UIData._Instance.ShowAd();
+    }
+    private void Loda()
+    {
+        SceneManager.LoadScene("Game");
+    }
+    private void LodaGreenHands()
+    {
+        SceneManager.LoadScene("GreenHand");
+    }
+}
