@@ -303,9 +303,9 @@ public class Enemy3 : MonoBehaviour
                     //Calculate the bullet origin (world space) and rotation
                     GameObject skillShot = Instantiate(EnemybulletPrefab, firePosition.position, firePosition.rotation);//产生 子弹
                     skillShot.BroadcastMessage("SetTarget", target.gameObject);                             //设置 子弹目标
-                    // Harm*1.1 is a double, so the bullet's SetHarm receiver must accept that
-                    // type.
-                    skillShot.BroadcastMessage("SetHarm", Harm*1.1);
+                    // Harm*1.1 is truncated to int, the type the bullet's SetHarm receiver
+                    // takes.
+                    skillShot.BroadcastMessage("SetHarm", (int)(Harm*1.1));
                 }
                 else
                 {

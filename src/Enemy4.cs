@@ -366,9 +366,9 @@ public class Enemy4 : MonoBehaviour
                         GameObject bullet = GameObject.Instantiate(EnemybulletPrefab, firePosition.position, firePosition.rotation);
 
                         bullet.BroadcastMessage("SetTarget", target.gameObject);
-                        // Skill damage is Harm * 1.5 as a double. For example, Harm 10 gives 15.
+                        // Skill damage is Harm * 1.5 truncated to int. For example, Harm 11 gives 16.
                         // The bullet receives the target and harm through BroadcastMessage.
-                        bullet.BroadcastMessage("SetHarm", Harm * 1.5);
+                        bullet.BroadcastMessage("SetHarm", (int)(Harm * 1.5));
                     }
                     else
                     {

@@ -336,8 +336,8 @@ public class Enemy6 : MonoBehaviour
         }
         else if (Anima.GetCurrentAnimatorClipInfo(0)[0].clip.name.Equals("Skill1"))
         {
-            // The shot spawns once at 40% of the clip and deals 1.5 times Harm, passed as a
-            // double.
+            // The shot spawns once at 40% of the clip and deals 1.5 times Harm, truncated to
+            // int.
             if (Anima.GetCurrentAnimatorStateInfo(0).normalizedTime > 0.4f)
             {
                 if (IsboolSkii1)
@@ -346,7 +346,7 @@ public class Enemy6 : MonoBehaviour
                     {
                         GameObject _Instance = Instantiate(EnemybulletPrefab, firePosition.position, firePosition.rotation);
                         _Instance.BroadcastMessage("SetTarget", target.gameObject);
-                        _Instance.BroadcastMessage("SetHarm", Harm * 1.5);
+                        _Instance.BroadcastMessage("SetHarm", (int)(Harm * 1.5));
                     }
                     else
                     {

@@ -290,26 +290,26 @@ public class EnemyManager : MonoBehaviour
         Ememy = GameArr[type];
         // Spawned as children of the manager so childCount tells when a level has been cleared.
         GameObject go1 = Instantiate(Ememy, new Vector3(RangeX2(), 0, -20), Quaternion.identity, transform);
-        go1.BroadcastMessage("SetProperty", Property);
+        go1.BroadcastMessage("SetProperty", (int)Property);
         GameObject go2 = Instantiate(Ememy, new Vector3(RangeX2(), 0, 20), Quaternion.identity, transform);
-        go2.BroadcastMessage("SetProperty", Property);
+        go2.BroadcastMessage("SetProperty", (int)Property);
         GameObject go3 = Instantiate(Ememy, new Vector3(18, 0, RangeZ2()), Quaternion.identity, transform);
-        go3.BroadcastMessage("SetProperty", Property);
+        go3.BroadcastMessage("SetProperty", (int)Property);
         GameObject go4 = Instantiate(Ememy, new Vector3(-18, 0, RangeZ2()), Quaternion.identity, transform);
-        go4.BroadcastMessage("SetProperty", Property);
+        go4.BroadcastMessage("SetProperty", (int)Property);
     }
 
     public void BoosCreateEmemyType(int type)
     {
         Ememy = GameBoosArr[type];
         GameObject go1 = Instantiate(Ememy, new Vector3(RangeX2(), 0, -20), Quaternion.identity, transform);
-        go1.BroadcastMessage("SetProperty", Property);
+        go1.BroadcastMessage("SetProperty", (int)Property);
         GameObject go2 = Instantiate(Ememy, new Vector3(RangeX2(), 0, 20), Quaternion.identity, transform);
-        go2.BroadcastMessage("SetProperty", Property);
+        go2.BroadcastMessage("SetProperty", (int)Property);
         GameObject go3 = Instantiate(Ememy, new Vector3(18, 0, RangeZ2()), Quaternion.identity, transform);
-        go3.BroadcastMessage("SetProperty", Property);
+        go3.BroadcastMessage("SetProperty", (int)Property);
         GameObject go4 = Instantiate(Ememy, new Vector3(-18, 0, RangeZ2()), Quaternion.identity, transform);
-        go4.BroadcastMessage("SetProperty", Property);
+        go4.BroadcastMessage("SetProperty", (int)Property);
     }
     public void CreateEmemy()
     {

@@ -115,11 +115,11 @@ public class Turret3 : MonoBehaviour
 
     public void Upgrades()
     {
-        // The price is read from LoadTTurretDownID, while the stats below and the refund in Sell
-        // read LoadTTurretSpeedID.
-        if (PlayerPrefs.GetInt("Coin") >= Singleton<DataCtrl>.Instance.LoadTTurretDownID(PlayerPrefs.GetInt(TurretName,1)).Gold)
+        // The price is the Gold of the current level's TurretSpeed row, the table the stats below
+        // and the refund in Sell also read.
+        if (PlayerPrefs.GetInt("Coin") >= Singleton<DataCtrl>.Instance.LoadTTurretSpeedID(PlayerPrefs.GetInt(TurretName,1)).Gold)
         {
-            PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin") - Singleton<DataCtrl>.Instance.LoadTTurretDownID(PlayerPrefs.GetInt(TurretName, 1)).Gold);
+            PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin") - Singleton<DataCtrl>.Instance.LoadTTurretSpeedID(PlayerPrefs.GetInt(TurretName, 1)).Gold);
             // The level has no upper bound. The new level must exist in the table.
             PlayerPrefs.SetInt(TurretName, PlayerPrefs.GetInt(TurretName, 1) + 1);
             TurretSpeedCsv _TurretSpeedCsv = DataCtrl.Instance.LoadTTurretSpeedID(PlayerPrefs.GetInt(TurretName, 1));

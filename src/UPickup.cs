@@ -219,6 +219,7 @@ public class UPickup : MonoBehaviour
         if (ui.tag.Contains("Depot"))
         {
             game.tag = "TaStore";
+            PlayerPrefs.SetInt("Warehouse" + ga.name, 2);
         }
         game.GetComponent<RectTransform>().offsetMax = Vector2.zero;
         game.GetComponent<RectTransform>().offsetMin = Vector2.zero;
