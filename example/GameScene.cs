@@ -402,8 +402,9 @@ public class TabPanel : MonoBehaviour
 
     void Update()
     {
+        // The tab just switched on wins; the one on before is switched off below.
         for (int i = 0; i < tabs.Length; i++)
-            if (tabs[i].isOn && i != current) current = i;
+            if (tabs[i].isOn && i != current) { current = i; break; }
         for (int i = 0; i < tabs.Length; i++)
         {
             tabs[i].isOn = i == current;

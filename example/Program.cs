@@ -16,6 +16,7 @@ public static class Program
     {
         Scenes.RegisterAll();
         Host.LoadScene(args.Length > 0 ? args[0] : "Loading");
+        Host.Step();
         bool echo = Console.IsInputRedirected;
         string line;
         while ((line = Console.ReadLine()) != null)
@@ -88,7 +89,7 @@ public static class Program
             Slider slider = go.GetComponent<Slider>();
             if (slider != null) parts.Add(slider.value.ToString("0.###", System.Globalization.CultureInfo.InvariantCulture));
             Text text = go.GetComponent<Text>();
-            if (text != null) parts.Add(text.text == null ? "" : text.text.Replace("\n", "\\n"));
+            if (text != null && text.enabled) parts.Add(text.text == null ? "" : text.text.Replace("\n", "\\n"));
             if (parts.Count > 0) Console.WriteLine(Host.PathOf(go) + ": " + string.Join(" ", parts));
         }
     }

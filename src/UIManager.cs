@@ -514,10 +514,10 @@ Magic.transform.GetChild(0).GetChild(1).GetChild(2).GetComponent<Text>().text = 
             // Coins are compared against the price at the current level, before the level is
             // incremented.
             if (PlayerPrefs.GetInt("Coin") >= PlayerPrefs.GetInt("MyHPLV", 1) * 500 + 1000) {
+                PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin") - (PlayerPrefs.GetInt("MyHPLV", 1) * 500 + 1000));
                 PlayerPrefs.SetInt("MyHPLV", PlayerPrefs.GetInt("MyHPLV", 1) + 1);
                 // Each level adds 1000 to the saved castle health "MyHP", starting from 5000.
                 PlayerPrefs.SetInt("MyHP", PlayerPrefs.GetInt("MyHP", 5000) + 1000);
-                PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin") - (PlayerPrefs.GetInt("MyHPLV", 1) * 500 + 1000));
                 
                 Castle.transform.GetChild(0).GetChild(1).GetChild(0).GetChild(3).GetComponent<Text>().text = "lv" + ( PlayerPrefs.GetInt("MyHPLV", 1) ).ToString();
                 Castle.transform.GetChild(0).GetChild(1).GetChild(0).GetChild(5).GetChild(0).GetComponent<Text>().text = (PlayerPrefs.GetInt("MyHPLV", 1) * 500 + 1000).ToString();
@@ -549,11 +549,11 @@ Magic.transform.GetChild(0).GetChild(1).GetChild(2).GetComponent<Text>().text = 
                 print("oiuylhb" + (PlayerPrefs.GetInt("MFLV", 1) * 800+1260));
             }
             if (PlayerPrefs.GetInt("Coin") >= PlayerPrefs.GetInt("MFLV", 1) * 800+1260) {
+                PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin") - (PlayerPrefs.GetInt("MFLV", 1) * 800 + 1260));
                 PlayerPrefs.SetInt("MFLV", PlayerPrefs.GetInt("MFLV", 1) + 1);
                 //魔法恢复数量
                 PlayerPrefs.SetInt("MFLVNum", PlayerPrefs.GetInt("MFLVNum", 300)+50);
                 
-                PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin") - (PlayerPrefs.GetInt("MFLV", 1) * 800 + 1260));
                
                 Castle.transform.GetChild(0).GetChild(1).GetChild(2).GetChild(3).GetComponent<Text>().text = "lv" + (PlayerPrefs.GetInt("MFLV", 1) ).ToString();
                 Castle.transform.GetChild(0).GetChild(1).GetChild(2).GetChild(5).GetChild(0).GetComponent<Text>().text = (PlayerPrefs.GetInt("MFLV", 1) * 800 + 1260).ToString();

@@ -14,8 +14,8 @@ public static class Play
 {
     static StringWriter printed = new StringWriter();
 
-    /// <summary>Clean save in its own file, then the scene. starts: how many times Game was started before (Init stages).</summary>
-    public static void Start(string scene, int starts = 1)
+    /// <summary>Clean save in its own file, Game started `starts` times before (Init stages), then the scene.</summary>
+    public static void Start(string scene, int starts = 0)
     {
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt"));
         Host.Reset();

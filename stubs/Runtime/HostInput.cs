@@ -58,7 +58,7 @@ namespace UnityEngine
 
         static partial void EndFrameInput() => Input.ClearFrame();
 
-        // For Host.Reset: no pending input, no press, nothing held, no overlaps remembered.
+        // For Host.Reset: no pending input, no press, nothing held, no overlaps remembered, sound on, no toolbar shown yet.
         internal static void ResetInput()
         {
             queued.Clear();
@@ -67,6 +67,8 @@ namespace UnityEngine
             Array.Clear(Input.held);
             Input.mouse = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
             Physics.ResetTriggers();
+            AudioListener.pause = false;
+            GUILayout.shown.Clear();
         }
 
         static GameObject Press(GameObject target, bool hold)

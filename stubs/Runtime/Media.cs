@@ -65,7 +65,7 @@ namespace UnityEngine
 
     public sealed class GUILayout
     {
-        static readonly HashSet<string> shown = new HashSet<string>();
+        internal static readonly HashSet<string> shown = new HashSet<string>();
 
         // Shows the names to the host (printed once per distinct list) and returns the host's choice (Host.ToolbarChoice,
         // used once), else the current selection.
