@@ -86,14 +86,6 @@ namespace UnityEngine
             foreach (var child in g.tr.children) Collect(child.go, inactive, false, l);
         }
 
-        public T GetComponentInParent<T>()
-        {
-            Check();
-            for (var t = tr; t != null; t = t.parentT)
-                if (t.go.activeInHierarchy) foreach (var c in t.go.components) if (c is T r && !c.destroyed) return r;
-            return default;
-        }
-
         // ---- messages ----
         public void SendMessage(string methodName, object value = null)
         {

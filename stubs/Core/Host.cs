@@ -95,8 +95,6 @@ namespace UnityEngine
         public static void Step(float dt = 1f / 60)
         {
             Time.frameCount++;
-            Time.unscaledDeltaTime = dt;
-            Time.unscaledNow += dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.now += Time.deltaTime;
             BeginFrameInput();
@@ -138,8 +136,8 @@ namespace UnityEngine
             pendingLoad = null;
             loading = false;
             ActiveScene = null;
-            Time.now = Time.unscaledNow = 0;
-            Time.deltaTime = Time.unscaledDeltaTime = 0;
+            Time.now = 0;
+            Time.deltaTime = 0;
             Time.frameCount = 0;
             Time.timeScale = 1;
             ResetInput();

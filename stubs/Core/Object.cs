@@ -20,7 +20,6 @@ namespace UnityEngine
         internal bool destroyed;
 
         public virtual string name { get => objName; set => objName = value; }
-        public int GetInstanceID() => id;
 
         internal void Check()
         {
@@ -148,33 +147,33 @@ namespace UnityEngine
         }
 
         /// <summary>Destroys at once: OnDisable/OnDestroy of awakened behaviours, children too, detached from the parent.</summary>
-        internal static void DestroyNow(Object obj, bool quiet = false)
+        internal static void DestroyNow(Object obj)
         {
             if (obj.destroyed) return;
             if (obj is GameObject go)
             {
                 go.tr.parentT?.children.Remove(go.tr);
                 go.tr.parentT = null;
-                DestroyTree(go, quiet);
+                DestroyTree(go);
             }
             else if (obj is Component c)
             {
-                EndComponent(c, quiet);
+                EndComponent(c);
                 c.go.components.Remove(c);
             }
             else obj.destroyed = true;
         }
 
-        static void DestroyTree(GameObject go, bool quiet)
+        static void DestroyTree(GameObject go)
         {
-            foreach (var c in go.components.ToArray()) EndComponent(c, quiet);
-            foreach (var child in go.tr.children.ToArray()) DestroyTree(child.go, quiet);
+            foreach (var c in go.components.ToArray()) EndComponent(c);
+            foreach (var child in go.tr.children.ToArray()) DestroyTree(child.go);
             go.destroyed = true;
         }
 
-        static void EndComponent(Component c, bool quiet)
+        static void EndComponent(Component c)
         {
-            if (c is MonoBehaviour b && !quiet)
+            if (c is MonoBehaviour b)
             {
                 if (b.live) { b.live = false; Host.Call(b, "OnDisable"); }
                 if (b.awoken) Host.Call(b, "OnDestroy");

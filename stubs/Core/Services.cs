@@ -9,13 +9,11 @@ namespace UnityEngine
 {
     public class Time
     {
-        internal static double now, unscaledNow;
+        internal static double now;
         static float scale = 1f;
         /// <summary>Scaled seconds since the start (or Host.Reset).</summary>
         public static float time => (float)now;
         public static float deltaTime { get; internal set; }
-        public static float unscaledTime => (float)unscaledNow;
-        public static float unscaledDeltaTime { get; internal set; }
         public static int frameCount { get; internal set; }
         public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }
     }
@@ -31,7 +29,7 @@ namespace UnityEngine
 
     /// <summary>
     /// Saved to the file named by PLAYERPREFS_FILE (default PlayerPrefs.txt in the working directory), rewritten on every
-    /// change and re-read whenever that path changes. One entry a line: type (i/f/s), key, value, tab-separated, escaped.
+    /// change and re-read whenever that path changes. One entry a line: type (i/s), key, value, tab-separated, escaped.
     /// </summary>
     public class PlayerPrefs
     {
@@ -55,7 +53,6 @@ namespace UnityEngine
                             if (f.Length != 3) continue;
                             string key = Unescape(f[1]), val = Unescape(f[2]);
                             if (f[0] == "i" && int.TryParse(val, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i)) data[key] = i;
-                            else if (f[0] == "f" && float.TryParse(val, NumberStyles.Float, CultureInfo.InvariantCulture, out float x)) data[key] = x;
                             else if (f[0] == "s") data[key] = val;
                         }
                 }
@@ -91,8 +88,8 @@ namespace UnityEngine
             var sb = new StringBuilder();
             foreach (var kv in d)
             {
-                string type = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
-                string val = kv.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
+                string type = kv.Value is int ? "i" : "s";
+                string val = Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
                 sb.Append(type).Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(val)).Append('\n');
             }
             string dir = Path.GetDirectoryName(loadedFrom);
@@ -101,13 +98,10 @@ namespace UnityEngine
         }
 
         public static int GetInt(string key, int defaultValue = 0) => Data.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => Data.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Data.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value ?? "");
         public static bool HasKey(string key) => Data.ContainsKey(key);
-        public static void DeleteKey(string key) { if (Data.Remove(key)) Save(); }
         public static void DeleteAll() { Data.Clear(); Save(); }
     }
 
@@ -121,13 +115,12 @@ namespace UnityEngine
 
     public class Resources
     {
-        /// <summary>A TextAsset read from Resources/&lt;path&gt;.csv, .txt or .json beside the program; null if none (there are no other assets).</summary>
+        /// <summary>A TextAsset read from Resources/&lt;path&gt;.csv or .txt beside the program; null if none (there are no other assets).</summary>
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-        public static Object Load(string path) => Load(path, typeof(Object));
-        public static Object Load(string path, Type systemTypeInstance)
+        static Object Load(string path, Type systemTypeInstance)
         {
             if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) return null;
-            foreach (var ext in new[] { ".csv", ".txt", ".json" })
+            foreach (var ext in new[] { ".csv", ".txt" })
             {
                 string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ext);
                 if (File.Exists(file)) return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };

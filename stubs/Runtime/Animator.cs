@@ -17,16 +17,11 @@ namespace UnityEngine
     public struct AnimatorClipInfo
     {
         public AnimationClip clip { get; internal set; }
-        public float weight { get; internal set; }
     }
 
     public struct AnimatorStateInfo
     {
-        internal string name;
         public float normalizedTime { get; internal set; }
-        public float length { get; internal set; }
-        public float speed { get; internal set; }
-        public bool IsName(string name) => name == this.name;
     }
 
     public class Animator : Behaviour
@@ -56,13 +51,12 @@ namespace UnityEngine
 
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
             => layerIndex != 0 || m_Clips.Length == 0 ? new AnimatorClipInfo[0]
-                : new[] { new AnimatorClipInfo { clip = m_Clips[m_Current], weight = 1 } };
+                : new[] { new AnimatorClipInfo { clip = m_Clips[m_Current] } };
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             if (layerIndex != 0 || m_Clips.Length == 0) return default;
-            var c = m_Clips[m_Current];
-            return new AnimatorStateInfo { name = c.name, normalizedTime = m_Time, length = c.length, speed = speed };
+            return new AnimatorStateInfo { normalizedTime = m_Time };
         }
 
         // Host.AfterUpdate: once a frame for each active, enabled Animator. One that was off last frame restarts in its

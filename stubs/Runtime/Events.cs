@@ -14,7 +14,6 @@ namespace UnityEngine.Events
         internal List<UnityAction> persistent = new List<UnityAction>(), runtime = new List<UnityAction>();
 
         public void RemoveAllListeners() => runtime.Clear();
-        public int GetPersistentEventCount() => persistent.Count;
 
         // For a component's OnCloned: the clone's own event, with the persistent listeners (a listener bound to an
         // object inside the cloned hierarchy is bound to its counterpart); run-time listeners are not serialized, so
@@ -32,7 +31,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => runtime.Add(call);
-        public void RemoveListener(UnityAction call) => runtime.RemoveAll(a => a == call);
         // For scene builders: a listener as a scene file stores it (see the top of this file).
         public void AddPersistentListener(UnityAction call) => persistent.Add(call);
 
@@ -47,29 +45,15 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.EventSystems
 {
-    public abstract class UIBehaviour : MonoBehaviour
-    {
-        public virtual bool IsActive() => enabled && gameObject.activeInHierarchy;
-    }
+    public abstract class UIBehaviour : MonoBehaviour { }
 
-    public abstract class AbstractEventData
-    {
-        protected bool m_Used;
-        public virtual void Use() => m_Used = true;
-        public virtual bool used => m_Used;
-    }
+    public abstract class AbstractEventData { }
 
     public class BaseEventData : AbstractEventData { }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
-        public int pointerId { get; set; } = -1;
-        public InputButton button { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 pressPosition { get; set; }
-        public Vector2 delta { get; set; }
-        public bool dragging { get; set; }
     }
 
     public interface IEventSystemHandler { }

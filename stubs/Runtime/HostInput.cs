@@ -29,12 +29,12 @@ namespace UnityEngine
         public static void Key(KeyCode k) => queued.Add(() => Input.keysDown.Add(k));
         public static void Mouse(float x, float y) => queued.Add(() => Input.mouse = new Vector3(x, y, 0));
         public static void Hold(int button) => queued.Add(() => Input.held[button] = Input.down[button] = true);
-        public static void Release(int button) => queued.Add(() => { Input.held[button] = false; Input.up[button] = true; });
+        public static void Release(int button) => queued.Add(() => Input.held[button] = false);
         // The middle button held for one frame while the mouse moves by (dx, dy): Mouse X/Y axes.
         public static void Pan(float dx, float dy) => queued.Add(() => { Input.frame[2] = true; Input.axisX = dx; Input.axisY = dy; });
         // One finger moving by (dx, dy) pixels for one frame, at the pointer position.
         public static void Swipe(float dx, float dy)
-            => queued.Add(() => Input.touchList.Add(new Touch { phase = TouchPhase.Moved, position = Input.mouse, deltaPosition = new Vector2(dx, dy), tapCount = 1 }));
+            => queued.Add(() => Input.touchList.Add(new Touch { phase = TouchPhase.Moved, position = Input.mouse, deltaPosition = new Vector2(dx, dy) }));
 
         static partial void BeginFrameInput()
         {
@@ -77,7 +77,7 @@ namespace UnityEngine
             Input.mouse = p;
             Input.down[0] = Input.frame[0] = true;
             if (hold) Input.held[0] = true;
-            pointer = new PointerEventData { position = p, pressPosition = p };
+            pointer = new PointerEventData { position = p };
             var ev = pointer;
             var go = Under(target, p, true);
             pressed = go == null ? null : Execute<IPointerDownHandler>(go, h => h.OnPointerDown(ev), true) ?? HandlerOf<IPointerClickHandler>(go);
@@ -89,7 +89,6 @@ namespace UnityEngine
             Vector2 p = PointOf(target);
             Input.mouse = p;
             Input.held[0] = false;
-            Input.up[0] = true;
             var ev = pointer;
             var go = pressed;
             pointer = null; pressed = null;
@@ -108,11 +107,9 @@ namespace UnityEngine
             var dragged = go == null ? null : HandlerOf<IDragHandler>(go);
             Vector2 p = PointOf(to);
             Input.mouse = p;
-            ev.delta = p - ev.position;
             ev.position = p;
             if (dragged != null)
             {
-                ev.dragging = true;
                 Execute<IBeginDragHandler>(dragged, h => h.OnBeginDrag(ev), false);
                 if (pressed != dragged && pressed != null)
                 {

@@ -7,8 +7,8 @@ namespace UnityEngine
     public sealed class Input
     {
         internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-        // held: until released; frame: held for this frame only; down/up: pressed/released this frame.
-        internal static readonly bool[] held = new bool[7], frame = new bool[7], down = new bool[7], up = new bool[7];
+        // held: until released; frame: held for this frame only; down: pressed this frame.
+        internal static readonly bool[] held = new bool[7], frame = new bool[7], down = new bool[7];
         internal static float axisX, axisY;
         internal static readonly List<Touch> touchList = new List<Touch>();
         internal static Vector3 mouse = new Vector3(640, 360, 0);
@@ -16,13 +16,10 @@ namespace UnityEngine
         public static bool multiTouchEnabled { get; set; } = true;
         public static Vector3 mousePosition => mouse;
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-        public static bool GetKey(KeyCode key) => keysDown.Contains(key);
         public static bool GetMouseButton(int button) => Button(button, held) || Button(button, frame);
         public static bool GetMouseButtonDown(int button) => Button(button, down);
-        public static bool GetMouseButtonUp(int button) => Button(button, up);
         public static int touchCount => touchList.Count;
         public static Touch[] touches => touchList.ToArray();
-        public static Touch GetTouch(int index) => touchList[index];
 
         public static float GetAxis(string axisName)
         {
@@ -30,7 +27,6 @@ namespace UnityEngine
             {
                 case "Mouse X": return axisX;
                 case "Mouse Y": return axisY;
-                case "Horizontal": case "Vertical": case "Mouse ScrollWheel": return 0f;
                 default: throw new System.ArgumentException($"Input Axis {axisName} is not setup.");
             }
         }
@@ -45,7 +41,7 @@ namespace UnityEngine
         internal static void ClearFrame()
         {
             keysDown.Clear(); touchList.Clear();
-            System.Array.Clear(frame); System.Array.Clear(down); System.Array.Clear(up);
+            System.Array.Clear(frame); System.Array.Clear(down);
             axisX = axisY = 0;
         }
     }
@@ -54,11 +50,8 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 

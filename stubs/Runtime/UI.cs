@@ -12,10 +12,8 @@ namespace UnityEngine
 
     public sealed class RectTransformUtility
     {
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint)
-            => rect != null && rect.ContainsScreenPoint(screenPoint);
         public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
-            => RectangleContainsScreenPoint(rect, screenPoint);
+            => rect != null && rect.ContainsScreenPoint(screenPoint);
     }
 }
 
@@ -24,18 +22,14 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public RectTransform rectTransform => transform as RectTransform;
-        public bool raycastTarget { get; set; } = true;
     }
 
     public abstract class MaskableGraphic : Graphic { }
 
     public class Image : MaskableGraphic
     {
-        Sprite m_OverrideSprite;
         float m_FillAmount = 1f;
-        public Sprite sprite { get; set; }
-        // Reads back the sprite shown: the override if set, else sprite.
-        public Sprite overrideSprite { get => m_OverrideSprite != null ? m_OverrideSprite : sprite; set => m_OverrideSprite = value; }
+        public Sprite overrideSprite { get; set; }
         public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
     }
 
@@ -47,8 +41,6 @@ namespace UnityEngine.UI
 
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
     {
-        public bool interactable { get; set; } = true;
-        public virtual bool IsInteractable() => interactable;
         public virtual void OnPointerDown(PointerEventData eventData) { }
         public virtual void OnPointerUp(PointerEventData eventData) { }
     }
@@ -62,7 +54,7 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable()) onClick.Invoke();
+            onClick.Invoke();
         }
     }
 
@@ -72,15 +64,13 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable()) isOn = !isOn;
+            isOn = !isOn;
         }
     }
 
     public class Slider : Selectable
     {
-        float m_Value, m_Min, m_Max = 1f;
-        public float minValue { get => m_Min; set { m_Min = value; this.value = m_Value; } }
-        public float maxValue { get => m_Max; set { m_Max = value; this.value = m_Value; } }
-        public float value { get => m_Value; set => m_Value = Mathf.Clamp(value, m_Min, m_Max); }
+        float m_Value;
+        public float value { get => m_Value; set => m_Value = Mathf.Clamp01(value); }
     }
 }
