@@ -24,10 +24,9 @@ public class CoinEff : MonoBehaviour {
         // Looked up by full hierarchy path; renaming any of these objects breaks the lookup.
         target = GameObject.Find("Main Camera/Main Camera/Coin");
         distanceToTarget = Vector3.Distance(transform.position, target.transform.position);     
-        StartCoroutine(Shoot());
-
         // The value is read when the flight starts, not when the coin spawns.
         CoinValue = EnemyManager._Instance.Coin;
+        StartCoroutine(Shoot());
     }
     IEnumerator Shoot()
     {

@@ -24,11 +24,10 @@ public class EnergyEff : MonoBehaviour
         target = GameObject.Find("Main Camera/Main Camera/Energy");
         distanceToTarget = Vector3.Distance(transform.position, target.transform.position);
 
-        StartCoroutine(Shoot());
-
         // Value is 2 to 5 because the int Range excludes 6; it is set before the coroutine can
         // first reach the target.
         EnergyValue = UnityEngine.Random.Range(2, 6);
+        StartCoroutine(Shoot());
     }
     /// <summary>
     /// 向目标飞行

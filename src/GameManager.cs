@@ -146,8 +146,9 @@ public class GameManager : MonoBehaviour
             PlayerPrefs.DeleteAll();                                          //删除所有数据
             PlayerPrefs.SetInt("Init", 2);                                    //将第一次打开游戏
             PlayerPrefs.SetInt("greenhand", 1);
-            // T1Array was loaded before the wipe, so InsT1 appends to the pre-wipe list and then
-            // saves it again under "T1".
+            // T1Array was loaded before the wipe, so it is emptied too; InsT1 then saves a list
+            // that holds only the new T1 under "T1".
+            T1Array = new int[0];
             InsT1();                                                          //生成T1炮塔
         }
         else
@@ -598,13 +599,17 @@ public class GameManager : MonoBehaviour
         //生成生萌新炮塔
 
         //T1
+        // Starter ids 0..n-1 are saved as each kind's list, and TnName holds the last of them, so a
+        // turret bought later takes the next id.
+        T1Array = new int[] { 0, 1 };
+        MelranorPlayerprefs.SetIntArray("T1", T1Array);
+        PlayerPrefs.SetInt("T1Name", 1);
         for (int i = 0; i < 2; i++)
         {
             if (_Instance.DebugSwitch)
                 print("T1Array==" + i + T1Array[i]);
             GameObject tempT1 = Instantiate(T1, new Vector3(Random.Range(0, 1f), 2, Random.Range(0, 2f)), Quaternion.identity, Gun);
-            // Starter turrets are named from the loop index 0..n-1. These ids are neither added to
-            // TnArray nor saved, and TnName is not advanced.
+            // Starter turrets are named from the loop index 0..n-1, the ids saved above.
             string T1Name = "T1" + i.ToString();
             tempT1.name = T1Name;
             string T1Name2 = T1Name;
@@ -616,6 +621,9 @@ public class GameManager : MonoBehaviour
         }
 
         //T2
+        T2Array = new int[] { 0, 1 };
+        MelranorPlayerprefs.SetIntArray("T2", T2Array);
+        PlayerPrefs.SetInt("T2Name", 1);
         for (int i = 0; i < 2; i++)
         {
             GameObject tempT2 = Instantiate(T2, new Vector3(Random.Range(0, 1f), 2, Random.Range(0, 2f)), Quaternion.identity, Gun);
@@ -630,6 +638,9 @@ public class GameManager : MonoBehaviour
         }
 
         //T3
+        T3Array = new int[] { 0, 1 };
+        MelranorPlayerprefs.SetIntArray("T3", T3Array);
+        PlayerPrefs.SetInt("T3Name", 1);
         for (int i = 0; i < 2; i++)
         {
             GameObject tempT3 = Instantiate(T3, new Vector3(Random.Range(0, 1f), 2, Random.Range(0, 2f)), Quaternion.identity, Gun);
@@ -644,6 +655,9 @@ public class GameManager : MonoBehaviour
         }
 
         //T4
+        T4Array = new int[] { 0, 1, 2, 3 };
+        MelranorPlayerprefs.SetIntArray("T4", T4Array);
+        PlayerPrefs.SetInt("T4Name", 3);
         for (int i = 0; i < 4; i++)
         {
             GameObject tempT4 = Instantiate(T4, new Vector3(Random.Range(0, 1f), 2, Random.Range(0, 2f)), Quaternion.identity, Gun);
@@ -658,6 +672,9 @@ public class GameManager : MonoBehaviour
         }
 
         //T5
+        T5Array = new int[] { 0, 1, 2, 3 };
+        MelranorPlayerprefs.SetIntArray("T5", T5Array);
+        PlayerPrefs.SetInt("T5Name", 3);
         for (int i = 0; i < 4; i++)
         {
             GameObject tempT5 = Instantiate(T5, new Vector3(Random.Range(0, 1f), 2, Random.Range(0, 2f)), Quaternion.identity, Gun);
@@ -672,6 +689,9 @@ public class GameManager : MonoBehaviour
         }
 
         //T6
+        T6Array = new int[] { 0 };
+        MelranorPlayerprefs.SetIntArray("T6", T6Array);
+        PlayerPrefs.SetInt("T6Name", 0);
         for (int i = 0; i < 1; i++)
         {
             GameObject tempT6 = Instantiate(T6, new Vector3(Random.Range(0, 1f), 2, Random.Range(0, 2f)), Quaternion.identity, Gun);

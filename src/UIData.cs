@@ -107,10 +107,10 @@ public class UIData : MonoBehaviour //安卓初始化
     //概率
     public bool Probability(int id)
     {
-        // Random.Range with ints excludes 101, giving 1 to 100; true for values below id, so id 30
-        // gives 29%.
+        // Random.Range with ints excludes 101, giving 1 to 100; true for values up to id, so id 30
+        // gives 30%.
         int Idnum = UnityEngine.Random.Range(1, 101);
-        if (Idnum < id)
+        if (Idnum <= id)
         {
             return true;
         }

@@ -89,8 +89,8 @@ public class UPickup : MonoBehaviour
     /// <summary>
     /// Places a bought turret. While TempTurretNumbool is false, it goes into the first empty
     /// unlocked cell. Once the count of cells filled here reaches TurretNums, the flag stays true
-    /// and each later call first puts a copy into the first empty storage slot, then still scans
-    /// the cells.
+    /// and each later call puts it into the first empty storage slot, or into an empty cell when
+    /// storage is full.
     /// </summary>
     public void Pickup(GameObject ga, int ta, int taimage)
     {
@@ -119,7 +119,7 @@ public class UPickup : MonoBehaviour
                     // SetParent, because the offsets are relative to the parent.
                     game.GetComponent<RectTransform>().offsetMax = Vector2.zero;
                     game.GetComponent<RectTransform>().offsetMin = Vector2.zero;
-                    break;
+                    return;
                 }
             }
         }
@@ -142,9 +142,9 @@ public class UPickup : MonoBehaviour
                 break;
             }
         }
-        // This is an exact-equality test. If TurretNums grows past the current count, the flag
-        // waits until the count catches up.
-        if (TempTurretNum == PlayerPrefs.GetInt("TurretNums", 4))
+        // The count is never lowered when a turret is sold, so it may already be past TurretNums;
+        // the flag is set once it reaches it.
+        if (TempTurretNum >= PlayerPrefs.GetInt("TurretNums", 4))
         {
             TempTurretNumbool = true;
         }

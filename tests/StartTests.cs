@@ -84,6 +84,23 @@ public class StartTests
         Assert.True(Play.Shown("Gun/T11") && Play.Shown("Gun/T24"));
     }
 
+    [Fact] // job 2 with job 5: the starters' ids are saved, a T1 bought at the first start takes the next id, the second start keeps one T1
+    public void FirstStartBuyTakesNewIdAndSecondStartKeepsOneT1()
+    {
+        Play.Start("Game");
+        Play.Click("Canvas/Menu/FYT");
+        Play.Click(Depot + "Depot0/Slot");
+        Play.Click("Canvas/Purchase/Panel/T1");
+        Assert.Equal("0,1,2", PlayerPrefs.GetString("T1"));
+        Assert.Equal("lv1", Play.Text(Depot + "Depot0/Slot/1/Lv"));
+        Assert.False(PlayerPrefs.HasKey("WarehouseT11"));
+
+        Host.LoadScene("Game"); // second start
+        Host.Step();
+        Assert.Equal("1", PlayerPrefs.GetString("T1"));
+        Assert.Equal(1, Turrets());
+    }
+
     [Fact] // job 4: coins and energy every frame; energy at or above the cap is written back to the cap
     public void HudShowsCoinsAndHoldsEnergyAtCap()
     {
@@ -200,8 +217,8 @@ public class StartTests
 
         for (int i = 0; i < 300; i++)
         {
-            Assert.False(ui.Probability(1));
-            Assert.True(ui.Probability(101));
+            Assert.False(ui.Probability(0));
+            Assert.True(ui.Probability(100));
         }
     }
 }
