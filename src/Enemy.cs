@@ -95,7 +95,7 @@ public class Enemy : MonoBehaviour
     void Update()
     {
         Move();
-        if (Input.GetKeyDown(KeyCode.A))
+        if (Input.GetKeyDown(KeyCode.A) && GameManager._Instance.DebugSwitch)
         {
             TakeDamage(30);
         }
@@ -390,12 +390,12 @@ public class Enemy : MonoBehaviour
     #endregion
     public void SpeedAlter(float sde)
     {
-        sd = sde;
         SpeedtimerBool = true;
         if (Setspeed)
         {
             // Speed is reduced by sd only on the first hit; further frost hits just restart the
             // timer, so the slow does not stack.
+            sd = sde;
             speed = speed * 1f - sd;
             Setspeed = false;
             SetColor(2);
@@ -407,8 +407,8 @@ public class Enemy : MonoBehaviour
     }
     public void RestoreSpeed(float sd)
     {
-        // Adds back the stored sd, restoring the original speed as long as sd has not changed
-        // between slow and restore.
+        // Adds back the stored sd, the amount the first hit subtracted, restoring the original
+        // speed.
         speed = speed * 1f + sd;
         SetColor(0);
         Speedtimer = 0f;

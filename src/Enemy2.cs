@@ -123,8 +123,9 @@ public class Enemy2 : MonoBehaviour
     void Update()
     {
         Move();
-        // Debug key: deals 30 damage to every Enemy2 in the scene on the same frame.
-        if (Input.GetKeyDown(KeyCode.A))
+        // Debug key, only with DebugSwitch on: deals 30 damage to every Enemy2 in the scene on the
+        // same frame.
+        if (Input.GetKeyDown(KeyCode.A) && GameManager._Instance.DebugSwitch)
         {
             TakeDamage(30);
         }
@@ -410,12 +411,12 @@ public class Enemy2 : MonoBehaviour
     //减速
     public void SpeedAlter(float sde)
     {
-        sd = sde;
         SpeedtimerBool = true;
         if (Setspeed)
         {
             // Subtracts sd from speed (the 1 multiplies speed only), e.g. speed 10 and sd 0.3
             // gives 9.7. Repeat calls only reset the timer, so slows do not stack.
+            sd = sde;
             speed = speed * 1 - sd;
             Setspeed = false;
             SetColor(2);
@@ -427,8 +428,8 @@ public class Enemy2 : MonoBehaviour
     }
     public void RestoreSpeed(float sd)
     {
-        // Adds back the sd passed in; it must equal the amount subtracted for speed to return to
-        // its old value.
+        // Adds back the sd passed in, the amount subtracted (repeat calls leave it), so speed
+        // returns to its old value.
         speed = speed * 1 + sd;
         SetColor(0);
         Speedtimer = 0f;

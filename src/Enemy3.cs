@@ -103,9 +103,10 @@ public class Enemy3 : MonoBehaviour
     void Update()
     {
         Move();
-        if (Input.GetKeyDown(KeyCode.A))
+        if (Input.GetKeyDown(KeyCode.A) && GameManager._Instance.DebugSwitch)
         {
-            // Debug key: slows every Enemy3 by 0.3 for SpeedattackRateTime seconds.
+            // Debug key, only with DebugSwitch on: slows every Enemy3 by 0.3 for
+            // SpeedattackRateTime seconds.
             SpeedAlter(0.3f);
         }
         if (useLaser)
@@ -353,11 +354,11 @@ public class Enemy3 : MonoBehaviour
     //减速
     public void SpeedAlter(float sde)
     {
-        sd = sde;
         SpeedtimerBool = true;
         if (Setspeed)
         {
             // Subtracts sd from speed; while slowed, further calls only restart the timer.
+            sd = sde;
             speed = speed * 1 - sd;
             Setspeed = false;
             SetColor(2);

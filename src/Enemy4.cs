@@ -124,7 +124,7 @@ public class Enemy4 : MonoBehaviour
     {
         Move();
 
-        if (Input.GetKeyDown(KeyCode.A))
+        if (Input.GetKeyDown(KeyCode.A) && GameManager._Instance.DebugSwitch)
         {
             TakeDamage(30);
         }
@@ -421,11 +421,11 @@ public class Enemy4 : MonoBehaviour
 
     public void SpeedAlter(float sde)
     {
-        sd = sde;
         SpeedtimerBool = true;
         //减速是否已经被设置
         if (Setspeed == true)
         {
+            sd = sde;
             speed = speed * 1 - sd;
             Setspeed = false;
             SetColor(2);
@@ -440,7 +440,7 @@ public class Enemy4 : MonoBehaviour
     /// </summary>
     public void RestoreSpeed(float sd)
     {
-        // Restores speed using the latest sd and returns the colour to variant 0.
+        // Restores speed using the sd that was subtracted and returns the colour to variant 0.
         speed = speed * 1 + sd;
         SetColor(0);
         Speedtimer = 0;

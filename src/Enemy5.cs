@@ -136,7 +136,7 @@ public class Enemy5 : MonoBehaviour
     {
         Move();
 
-        if (Input.GetKeyDown(KeyCode.A))
+        if (Input.GetKeyDown(KeyCode.A) && GameManager._Instance.DebugSwitch)
         {
             TakeDamage(30);
         }
@@ -442,11 +442,11 @@ public class Enemy5 : MonoBehaviour
  
     public void SpeedAlter(float sde)
     {
-        sd = sde;
         SpeedtimerBool = true;
         //减速是否已经被设置
         if (Setspeed == true)
         {
+            sd = sde;
             speed = speed * 1 - sd;
             Setspeed = false;
             SetColor(2);
@@ -461,7 +461,8 @@ public class Enemy5 : MonoBehaviour
     /// </summary>
     public void RestoreSpeed(float sd)
     {
-        // Restores speed using the latest sd, switches back to colour 0 and clears the slow state.
+        // Restores speed using the sd that was subtracted, switches back to colour 0 and clears
+        // the slow state.
         speed = speed * 1 + sd;
         SetColor(0);
         Speedtimer = 0;

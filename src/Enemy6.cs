@@ -109,7 +109,7 @@ public class Enemy6 : MonoBehaviour
     void Update()
     {
         Move();
-        if (Input.GetKeyDown(KeyCode.A))
+        if (Input.GetKeyDown(KeyCode.A) && GameManager._Instance.DebugSwitch)
         {
             TakeDamage(30f);
         }
@@ -399,11 +399,11 @@ public class Enemy6 : MonoBehaviour
 
     public void SpeedAlter(float sde)
     {
-        sd = sde;
         SpeedtimerBool = true;
         if (Setspeed)
         {
             // Multiplication binds first, so this is speed minus sd: 10 with sd 3 gives 7.
+            sd = sde;
             speed = speed * 1 - sd;
             Setspeed = false;
 
@@ -419,8 +419,8 @@ public class Enemy6 : MonoBehaviour
 
     public void RestoreSpeed(float sd)
     {
-        // Adds back the sd last stored, so if a later SpeedAlter used a different value, speed
-        // ends up changed from where it started.
+        // Adds back the stored sd, the amount the first slow subtracted (a later SpeedAlter with a
+        // different value leaves it), so speed ends up where it started.
         speed = speed * 1 + sd;
 
         SetColor(0);

@@ -104,7 +104,7 @@ public class Enemy8 : MonoBehaviour
     void Update()
     {
         Move();
-        if (Input.GetKeyDown(KeyCode.A))
+        if (Input.GetKeyDown(KeyCode.A) && GameManager._Instance.DebugSwitch)
         {
             TakeDamage(30f);
         }
@@ -339,11 +339,11 @@ public class Enemy8 : MonoBehaviour
 
     public void SpeedAlter(float sde)
     {
-        sd = sde;
         SpeedtimerBool = true;
         if (Setspeed)
         {
             // Multiplication binds first, so this is speed minus sd.
+            sd = sde;
             speed = speed * 1 - sd;
             Setspeed = false;
 
@@ -359,7 +359,7 @@ public class Enemy8 : MonoBehaviour
 
     public void RestoreSpeed(float sd)
     {
-        // Restores with the last stored sd, which may differ from the amount subtracted.
+        // Restores with the stored sd, the amount subtracted.
         speed = speed * 1 + sd;
 
         SetColor(0);

@@ -90,9 +90,9 @@ public class Enemy9 : MonoBehaviour
     void Update()
     {
         Move();
-        // Pressing A deals 30 damage to every enemy each frame it is held down, as a manual damage
-        // test.
-        if (Input.GetKeyDown(KeyCode.A))
+        // With DebugSwitch on, pressing A deals 30 damage to every enemy, once per press, as a
+        // manual damage test.
+        if (Input.GetKeyDown(KeyCode.A) && GameManager._Instance.DebugSwitch)
         {
             TakeDamage(30);
         }
@@ -313,7 +313,6 @@ public class Enemy9 : MonoBehaviour
     //减速
     public void SpeedAlter(float sde)
     {
-        sd = sde;
         SpeedtimerBool = true;
         // Only the first slow changes speed; later slows only restart the timer, so slows never
         // stack.
@@ -321,6 +320,7 @@ public class Enemy9 : MonoBehaviour
         {
             // This reads as (speed*1) - sd, so sd is a flat amount taken off; speed 10 and sd 3
             // give 7.
+            sd = sde;
             speed = speed * 1 - (sd);
             Setspeed = false;
             SetColor(2);
@@ -333,7 +333,7 @@ public class Enemy9 : MonoBehaviour
     }
     public void RestoreSpeed(float sd)
     {
-        // Adds back the sd passed in, which is the most recent slow amount stored by SpeedAlter.
+        // Adds back the sd passed in, which is the amount the first slow took off in SpeedAlter.
         speed = speed * 1 + (sd);
         SetColor(0);
         Speedtimer = 0;

@@ -167,6 +167,21 @@ public class CombatTests
         Assert.Equal(My._Instance.totalHp, My._Instance.hp);
     }
 
+    [Fact] // issue 17: a second, different slow while slowed; at expiry the speed is back to the original
+    public void SecondSlowRestoresTheSpeedTaken()
+    {
+        Calm();
+        Enemy foe = Foe(Spawn(0, new Vector3(0, 0, 30)));
+        Host.Step();
+        float speed = foe.speed;
+        foe.SpeedAlter(1f);
+        Host.Run(1);
+        foe.SpeedAlter(0.5f);                               // restarts the timer, takes nothing more off
+        Assert.Equal(speed - 1f, foe.speed, 3);
+        Host.Run(2.5f);
+        Assert.Equal(speed, foe.speed, 3);
+    }
+
     [Fact] // job 15 + issue 4: each kind fires its own bullet at an enemy in range and damages it
     public void TurretsFireTheirOwnBullets()
     {

@@ -181,7 +181,7 @@ public class SceneTests
         Assert.DoesNotContain("ScoreMedium_SFX", Play.Printed());
     }
 
-    [Fact] // job 23: A hits every enemy for 30, except Enemy3 (EnemyC), which it slows (frost colour)
+    [Fact] // job 23: with DebugSwitch on, A hits every enemy for 30, except Enemy3 (EnemyC), which it slows (frost colour)
     public void KeyADamagesEnemiesAndSlowsEnemy3()
     {
         Play.Start("Game");
@@ -189,6 +189,9 @@ public class SceneTests
         GameObject[] enemies = Host.SceneObjects.Where(g => g.transform.parent?.name == "EnemyManager").ToArray();
         Assert.Contains(enemies, e => e.name == "EnemyC(Clone)");
         Assert.Contains(enemies, e => e.name == "EnemyD(Clone)");
+        Key(KeyCode.A);                                  // DebugSwitch off (the default): A does nothing
+        Assert.All(enemies, e => Assert.Equal(1f, e.transform.Find("HpBar").GetComponent<Slider>().value));
+        GameManager._Instance.DebugSwitch = true;
         Key(KeyCode.A);
         foreach (GameObject e in enemies)
         {
