@@ -167,7 +167,7 @@ public class CombatTests
         Assert.Equal(My._Instance.totalHp, My._Instance.hp);
     }
 
-    [Fact] // issue 17: a second, different slow while slowed; at expiry the speed is back to the original
+    [Fact] // job 14: a second, different slow while slowed; at expiry the speed is back to the original
     public void SecondSlowRestoresTheSpeedTaken()
     {
         Calm();
