@@ -141,7 +141,8 @@ public class Bullets2 : MonoBehaviour
         // Only the main target's tag goes back to "Enemy". The other listed enemies keep whatever
         // tag they have.
         target.tag = "Enemy";
-        foreach (var i in enemys)
+        // Each enemy once, however many of its colliders are in the sphere.
+        foreach (var i in new HashSet<GameObject>(enemys))
         {
             if (i != null)
             {
@@ -165,9 +166,13 @@ public class Bullets2 : MonoBehaviour
             {
                 print("OnTriggerEnterEnemy");
             }
-            // Entries are added as the sphere passes enemies and are never removed. An object with
-            // several colliders is listed, and damaged, once per collider.
+            // One entry per collider in the sphere; OnTriggerExit drops it when that collider
+            // leaves, so enemies the shell only passed on its way are not hit.
             enemys.Add(col.gameObject);
         }
+    }
+    private void OnTriggerExit(Collider col)
+    {
+        enemys.Remove(col.gameObject);
     }
 }

@@ -141,7 +141,8 @@ public class Bullets3 : MonoBehaviour
     {
         // Only the main target's tag is restored. Area victims keep theirs.
         target.tag = "Enemy";
-        foreach (var i in enemys)
+        // Each enemy once, however many of its colliders are in the sphere.
+        foreach (var i in new HashSet<GameObject>(enemys))
         {
             if (i != null)
             {
@@ -164,8 +165,13 @@ public class Bullets3 : MonoBehaviour
             {
                 print("OnTriggerEnterEnemy");
             }
-            // Enemies touched anywhere along the flight stay listed until impact.
+            // One entry per collider in the sphere; OnTriggerExit drops it when that collider
+            // leaves, so enemies the shell only passed on its way are not hit.
             enemys.Add(col.gameObject);
         }
+    }
+    private void OnTriggerExit(Collider col)
+    {
+        enemys.Remove(col.gameObject);
     }
 }

@@ -105,6 +105,8 @@ public class Bullets6 : MonoBehaviour
                     if (enemys[w] == target)
                     {
                         enemys.Remove(enemys[w]);
+                        // The next entry has moved into w; look at it again.
+                        w--;
                     }
                 }
                 if (enemys.Count > 0)

@@ -116,14 +116,18 @@ public class Turret : MonoBehaviour
     }
     public void Upgrades()
     {
+        // The table's last row is the top level: with no next row there is nothing to buy.
+        if (Singleton<DataCtrl>.Instance.LoadTowerID(PlayerPrefs.GetInt(TurretName, 1) + 1) == null)
+        {
+            return;
+        }
 
         // The cost to upgrade is the Gold of the current level's row, and it is read again on the
         // next line at the same level.
         if (PlayerPrefs.GetInt("Coin") >= Singleton<DataCtrl>.Instance.LoadTowerID(PlayerPrefs.GetInt(TurretName, 1)).Gold)
         {
             PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin") - Singleton<DataCtrl>.Instance.LoadTowerID(PlayerPrefs.GetInt(TurretName, 1)).Gold);
-            // The level is raised with no upper bound. The next lookup needs a table row for the
-            // new level.
+            // The level is raised by one; the check above keeps it within the table's rows.
             PlayerPrefs.SetInt(TurretName, PlayerPrefs.GetInt(TurretName, 1) + 1);
             TowerCsv _TowerCsv = DataCtrl.Instance.LoadTowerID(PlayerPrefs.GetInt(TurretName, 1));
             Harm = _TowerCsv.Attack;
@@ -192,13 +196,13 @@ public class Turret : MonoBehaviour
                 Attack();
             }
         }
-        if (Input.GetKeyDown(KeyCode.Space))
+        if (Input.GetKeyDown(KeyCode.Space) && GameManager._Instance.DebugSwitch)
         {
-            // These global keys act on every Turret in the scene at once, since each one runs its
-            // own Update.
+            // These debug keys (only with DebugSwitch on) act on every Turret in the scene at once,
+            // since each one runs its own Update.
             Upgrades();
         }
-        if (Input.GetKeyDown(KeyCode.Z))
+        if (Input.GetKeyDown(KeyCode.Z) && GameManager._Instance.DebugSwitch)
         {
             Sell();
         }

@@ -104,8 +104,9 @@ public class Turret2 : MonoBehaviour
                 Attack();
             }
         }
-        // This global key upgrades every Turret2 in the scene on the same frame.
-        if (Input.GetKeyDown(KeyCode.X))
+        // With DebugSwitch on, this global key upgrades every Turret2 in the scene on the same
+        // frame.
+        if (Input.GetKeyDown(KeyCode.X) && GameManager._Instance.DebugSwitch)
         {
             Upgrades();
         }
@@ -114,11 +115,16 @@ public class Turret2 : MonoBehaviour
 
     public void Upgrades()
     {
+        // The table's last row is the top level: with no next row there is nothing to buy.
+        if (Singleton<DataCtrl>.Instance.LoadTTurretID(PlayerPrefs.GetInt(TurretName, 1) + 1) == null)
+        {
+            return;
+        }
         // The cost is the Gold of the current level's row.
         if (PlayerPrefs.GetInt("Coin") >= Singleton<DataCtrl>.Instance.LoadTTurretID(PlayerPrefs.GetInt(TurretName, 1)).Gold)
         {
             PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin") - Singleton<DataCtrl>.Instance.LoadTTurretID(PlayerPrefs.GetInt(TurretName, 1)).Gold);
-            // The level has no upper bound. The new level must exist in the table.
+            // The check above keeps the new level within the table's rows.
             PlayerPrefs.SetInt(TurretName, PlayerPrefs.GetInt(TurretName, 1) + 1);
             TurretCsv _TurretCsv = DataCtrl.Instance.LoadTTurretID(PlayerPrefs.GetInt(TurretName, 1));
             Harm = _TurretCsv.Attack;

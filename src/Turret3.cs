@@ -105,8 +105,9 @@ public class Turret3 : MonoBehaviour
                 Attack();
             }
         }
-        // This global key upgrades every Turret3 in the scene on the same frame.
-        if (Input.GetKeyDown(KeyCode.S))
+        // With DebugSwitch on, this global key upgrades every Turret3 in the scene on the same
+        // frame.
+        if (Input.GetKeyDown(KeyCode.S) && GameManager._Instance.DebugSwitch)
         {
             Upgrades();
         }
@@ -115,12 +116,17 @@ public class Turret3 : MonoBehaviour
 
     public void Upgrades()
     {
+        // The table's last row is the top level: with no next row there is nothing to buy.
+        if (Singleton<DataCtrl>.Instance.LoadTTurretSpeedID(PlayerPrefs.GetInt(TurretName, 1) + 1) == null)
+        {
+            return;
+        }
         // The price is the Gold of the current level's TurretSpeed row, the table the stats below
         // and the refund in Sell also read.
         if (PlayerPrefs.GetInt("Coin") >= Singleton<DataCtrl>.Instance.LoadTTurretSpeedID(PlayerPrefs.GetInt(TurretName,1)).Gold)
         {
             PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin") - Singleton<DataCtrl>.Instance.LoadTTurretSpeedID(PlayerPrefs.GetInt(TurretName, 1)).Gold);
-            // The level has no upper bound. The new level must exist in the table.
+            // The check above keeps the new level within the table's rows.
             PlayerPrefs.SetInt(TurretName, PlayerPrefs.GetInt(TurretName, 1) + 1);
             TurretSpeedCsv _TurretSpeedCsv = DataCtrl.Instance.LoadTTurretSpeedID(PlayerPrefs.GetInt(TurretName, 1));
             Harm = _TurretSpeedCsv.Attack;
@@ -221,6 +227,7 @@ public class Turret3 : MonoBehaviour
 
                     }
                 }
+                return;
             }
             if (enemys.Count < AttackEnemys)
             {

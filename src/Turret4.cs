@@ -114,13 +114,18 @@ public class Turret4 : MonoBehaviour
                 Attack();
             }
         }
-        if (Input.GetKeyDown(KeyCode.C))
+        if (Input.GetKeyDown(KeyCode.C) && GameManager._Instance.DebugSwitch)
         {
             Upgrades();
         }
     }
     public void Upgrades()
     {
+        // The table's last row is the top level: with no next row there is nothing to buy.
+        if (Singleton<DataCtrl>.Instance.LoadTTurretDownID(PlayerPrefs.GetInt(TurretName, 1) + 1) == null)
+        {
+            return;
+        }
         // Gold of the current level's row is the price to reach the next level.
         if (PlayerPrefs.GetInt("Coin")>= Singleton<DataCtrl>.Instance.LoadTTurretDownID(PlayerPrefs.GetInt(TurretName, 1)).Gold)
         {
@@ -187,7 +192,8 @@ public class Turret4 : MonoBehaviour
             {
                 bate.Add(item);
             }
-            // Enough enemies: the first AttackEnemys live, non-Die ones each get one bullet.
+            // Enough enemies: the first AttackEnemys live, non-Die ones each get one bullet, then
+            // return so the next branches are not also run.
             if (enemys.Count >= AttackEnemys)
             {
                 for (int i = 0; i < AttackEnemys; i++)
@@ -209,6 +215,7 @@ public class Turret4 : MonoBehaviour
                         }
                     }
                 }
+                return;
             }
             // With fewer enemies than AttackEnemys, every live one gets a bullet.
             if (enemys.Count<AttackEnemys)

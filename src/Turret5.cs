@@ -99,12 +99,13 @@ public class Turret5 : MonoBehaviour
                 Attack();
             }
         }
-        // Space upgrades and Z sells, acting on every Turret5 in the scene at once.
-        if (Input.GetKeyDown(KeyCode.Space))
+        // With DebugSwitch on, Space upgrades and Z sells, acting on every Turret5 in the scene at
+        // once.
+        if (Input.GetKeyDown(KeyCode.Space) && GameManager._Instance.DebugSwitch)
         {
             Upgrades();
         }
-        if (Input.GetKeyDown(KeyCode.Z))
+        if (Input.GetKeyDown(KeyCode.Z) && GameManager._Instance.DebugSwitch)
         {
             Sell();
         }
@@ -138,6 +139,11 @@ public class Turret5 : MonoBehaviour
     }
     public void Upgrades()
     {
+        // The table's last row is the top level: with no next row there is nothing to buy.
+        if (Singleton<DataCtrl>.Instance.LoadThunderboltID(PlayerPrefs.GetInt(TurretName, 1) + 1) == null)
+        {
+            return;
+        }
         // Gold of the current level's row is the price of the next level.
         if (PlayerPrefs.GetInt("Coin")>= Singleton<DataCtrl>.Instance.LoadThunderboltID(PlayerPrefs.GetInt(TurretName, 1)).Gold)
         {

@@ -218,6 +218,35 @@ public class CombatTests
         Assert.Contains(turret[3].GetComponent<Turret4>().enemys, e => e == null);
     }
 
+    [Fact] // issue 16: a lone enemy takes one bullet a volley (T3 set to one target, T4, T6); a shell's blast hits only
+           // the enemies at its impact, each once however many colliders it has (T2, T3)
+    public void LoneEnemyTakesOneBulletAndBlastHitsOnlyAtImpact()
+    {
+        Calm();
+        GameManager gm = GameManager._Instance;
+        GameObject[] prefabs = { gm.T3, gm.T4, gm.T6, gm.T2, gm.T3 };
+        var turret = new GameObject[5]; var target = new GameObject[5]; var passer = new GameObject[5];
+        for (int k = 0; k < 5; k++)
+        {
+            Quaternion turn = Quaternion.Euler(0, 60 * k, 0);
+            turret[k] = Object.Instantiate(prefabs[k], turn * new Vector3(0, 2, 42), Quaternion.identity);
+            target[k] = Spawn(0, turn * new Vector3(0, 0, 50));
+            if (k < 3) continue;
+            target[k].AddComponent<SphereCollider>().radius = 0.6f;   // a second collider on the same enemy
+            passer[k] = Spawn(0, turn * new Vector3(0, 0, 45));      // on the shell's way, 5 short of its impact
+        }
+        turret[0].GetComponent<Turret3>().AttackEnemys = 1;
+        turret[3].GetComponent<Turret2>().AttackEnemys = 1;
+        turret[4].GetComponent<Turret3>().AttackEnemys = 1;
+        Host.Step();
+        turret[1].GetComponent<Turret4>().SecKill = 0;           // no instant kill
+        Host.Run(2.5f);                                          // one volley each (after 0.96 or 1.44 s)
+        float Lost(GameObject e) => 80 - Foe(e).hp;
+        Assert.Equal(new[] { 18f, 46f, 24f }, new[] { Lost(target[0]), Lost(target[1]), Lost(target[2]) });
+        Assert.Equal(new[] { 35f, 0f, 18f, 0f }, new[] { Lost(target[3]), Lost(passer[3]), Lost(target[4]), Lost(passer[4]) });
+        Assert.Equal(1.5f, Foe(passer[4]).speed, 3);             // not slowed either
+    }
+
     [Fact] // job 16: a dead enemy's coin and energy fly to the HUD and add up; hits show damage numbers
     public void DeadEnemyDropsCoinAndEnergy()
     {

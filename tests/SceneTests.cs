@@ -143,11 +143,15 @@ public class SceneTests
         Assert.True(Play.Shown("Demo") && Host.SceneObjects.Count(g => g.name.EndsWith("(Clone)")) == 0);
     }
 
-    [Fact] // job 23: Space/Z upgrade/sell every T1 and T5, X, S, C upgrade T2, T3, T4+T6; N/M play sounds
+    [Fact] // job 23: with DebugSwitch on, Space/Z upgrade/sell every T1 and T5, X, S, C upgrade T2, T3, T4+T6; N/M play sounds
     public void KeysUpgradeSellAndPlaySounds()
     {
         Play.Start("Game");                              // starter turrets: 2 T1, 2 T2, 2 T3, 4 T4, 4 T5, 1 T6, all lv 30
         DataCtrl data = DataCtrl.Instance;
+        Key(KeyCode.Space); Key(KeyCode.C);              // DebugSwitch off (the default): the turret keys do nothing
+        Assert.Equal(500000, PlayerPrefs.GetInt("Coin"));
+        Assert.Equal(new[] { 30, 30, 30, 30 }, new[] { "T10", "T50", "T40", "T60" }.Select(k => PlayerPrefs.GetInt(k)));
+        GameManager._Instance.DebugSwitch = true;
         int coins = 500000 - 2 * data.LoadTowerID(30).Gold - 4 * data.LoadThunderboltID(30).Gold;
         Key(KeyCode.Space);
         Assert.Equal(coins, PlayerPrefs.GetInt("Coin"));
@@ -171,6 +175,7 @@ public class SceneTests
         Assert.Equal(31, PlayerPrefs.GetInt("T40"));
         Assert.Equal("金币不足", Play.Text("Canvas/NoCoin/Panel/Text"));
 
+        GameManager._Instance.DebugSwitch = false;       // N and M need no DebugSwitch (on, it only adds log lines)
         if (Play.Shown("Canvas/Menu/Sound/Off")) Play.Click("Canvas/Menu/Sound");
         Play.Printed();
         Key(KeyCode.N); Key(KeyCode.M);
@@ -210,14 +215,16 @@ public class SceneTests
     public void SecondStartOfProgramFindsSavedCoins()
     {
         string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
-        // First start: Init 0; `load Game` is the second start (Init 1: wipe, one T1, 0 coins); Z sells that
-        // T1 at lv 1 for 60 % of 50.
-        string first = RunProgram(prefs, "load Game\nkey Z\nclick Canvas/Nowhere\nquit\nkey Z\n");
+        // First start: Init 0; `load Game` is the second start (Init 1: wipe, one T1, 0 coins); that T1 shoots
+        // the first enemies, whose coins fly to the HUD and add up.
+        string first = RunProgram(prefs, "load Game\nrun 20\nclick Canvas/Nowhere\nprefs\nquit\nrun 20\n");
         Assert.Contains("> load Game", first);
         Assert.Contains("no object Canvas/Nowhere", first);
-        Assert.Single(first.Split('\n'), l => l == "> key Z");   // nothing runs after quit
+        Assert.Single(first.Split('\n'), l => l == "> run 20");   // nothing runs after quit
+        string coin = first.Split('\n').Last(l => l.StartsWith("i\tCoin\t")).Split('\t')[2];
+        Assert.NotEqual("0", coin);
         string second = RunProgram(prefs, "run 0.1\nshow\n");
-        Assert.Contains("Canvas/CoinText: 30\n", second);
+        Assert.Contains("Canvas/CoinText: " + coin + "\n", second);
         Assert.Contains("Canvas/Menu/FYT: [button]", second);
         File.Delete(prefs);
     }

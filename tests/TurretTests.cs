@@ -275,6 +275,26 @@ public class TurretTests
         NoErrors();
     }
 
+    [Fact] // issue 16: at the table's last level (50) an upgrade does nothing: no coins spent, the level and panel stay, no error
+    public void UpgradeAtLastLevelChangesNothing()
+    {
+        Play.Start("Game");
+        Play.Click("Canvas/Menu/FYT");
+        int[] cell = { 0, 2, 4, 6, 10, 14 };                     // first starter of T1..T6
+        for (int k = 0; k < 6; k++)
+        {
+            string name = "T" + (k + 1) + "0";
+            PlayerPrefs.SetInt(name, 50);
+            Play.Click(Cell + cell[k] + "/Slot/" + (k + 1) + "/Btn");
+            int coin = Coin;
+            Play.Click(Info + "Upgrade");
+            Assert.Equal(coin, Coin);
+            Assert.Equal(50, PlayerPrefs.GetInt(name));
+            Assert.Equal("Lv 50", Play.Text(Info + "Icon/Image/Lv"));
+        }
+        NoErrors();
+    }
+
     [Fact] // issue 6: a T3 upgrade takes the TurretSpeed price the panel shows (790 at lv30), not TurretDown's (950)
     public void Turret3UpgradeChargesShownPrice()
     {
