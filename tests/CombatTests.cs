@@ -218,7 +218,7 @@ public class CombatTests
         Assert.Contains(turret[3].GetComponent<Turret4>().enemys, e => e == null);
     }
 
-    [Fact] // issue 16: a lone enemy takes one bullet a volley (T3 set to one target, T4, T6); a shell's blast hits only
+    [Fact] // job 15: a lone enemy takes one bullet a volley (T3 set to one target, T4, T6); a shell's blast hits only
            // the enemies at its impact, each once however many colliders it has (T2, T3)
     public void LoneEnemyTakesOneBulletAndBlastHitsOnlyAtImpact()
     {

@@ -275,7 +275,7 @@ public class TurretTests
         NoErrors();
     }
 
-    [Fact] // issue 16: at the table's last level (50) an upgrade does nothing: no coins spent, the level and panel stay, no error
+    [Fact] // job 6: at the table's last level (50) an upgrade does nothing: no coins spent, the level and panel stay, no error
     public void UpgradeAtLastLevelChangesNothing()
     {
         Play.Start("Game");
