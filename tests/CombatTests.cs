@@ -182,7 +182,7 @@ public class CombatTests
         Assert.Equal(speed, foe.speed, 3);
     }
 
-    [Fact] // job 15 + issue 4: each kind fires its own bullet at an enemy in range and damages it
+    [Fact] // job 15: each kind fires its own bullet at an enemy in range and damages it
     public void TurretsFireTheirOwnBullets()
     {
         Calm();
@@ -297,7 +297,7 @@ public class CombatTests
         Assert.Equal(170, PlayerPrefs.GetInt("Energy"));
     }
 
-    [Fact] // issue 6: the level's Property scales a spawned enemy's hp and Harm; Enemy4's skill bullet carries Harm × 1.5
+    [Fact] // job 13: the level's Property scales a spawned enemy's hp and Harm; Enemy4's skill bullet carries Harm × 1.5
     public void WaveFactorAndSkillBulletDamage()
     {
         Play.Start("Game", starts: 1);

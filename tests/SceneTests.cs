@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Camera, tutorial, effect demo, keyboard shortcuts and the start program run twice (jobs 19, 20, 22, 23; issue 4).</summary>
+/// <summary>Camera, tutorial, effect demo, keyboard shortcuts and the start program run twice (jobs 2, 19, 20, 22, 23).</summary>
 public class SceneTests
 {
     const string Mask = "Canvas/Novice/Mask";
@@ -211,7 +211,7 @@ public class SceneTests
         Assert.Contains(Host.SceneObjects, g => g.name == "HurtText(Clone)");
     }
 
-    [Fact] // issue 4 and the start's command loop: a second start of the program finds the coins the first saved
+    [Fact] // job 2 and the start's command loop: a second start of the program finds the coins the first saved
     public void SecondStartOfProgramFindsSavedCoins()
     {
         string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");

@@ -295,7 +295,7 @@ public class TurretTests
         NoErrors();
     }
 
-    [Fact] // issue 6: a T3 upgrade takes the TurretSpeed price the panel shows (790 at lv30), not TurretDown's (950)
+    [Fact] // job 6: a T3 upgrade takes the TurretSpeed price the panel shows (790 at lv30), not TurretDown's (950)
     public void Turret3UpgradeChargesShownPrice()
     {
         Play.Start("Game");
