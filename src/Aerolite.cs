@@ -27,9 +27,9 @@ public class Aerolite : MonoBehaviour
         {
             int i = 0;
             Instantiate(AeroliteBoobEff, transform.position, Quaternion.identity);
-            if (Magic3PlanSprite._Instane != null && Magic3PlanSprite._Instane.enemys != null)
+            if (Magic3PlanSprite._Instance != null && Magic3PlanSprite._Instance.enemys != null)
             {
-                foreach (var a in Magic3PlanSprite._Instane.enemys)
+                foreach (var a in Magic3PlanSprite._Instance.enemys)
                 {
                     if (a != null)
                     {

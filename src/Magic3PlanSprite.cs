@@ -4,11 +4,11 @@ using System.Timers;
 
 public class Magic3PlanSprite : MonoBehaviour
 {
-    public static Magic3PlanSprite _Instane;
+    public static Magic3PlanSprite _Instance;
     public List<GameObject> enemys = new List<GameObject>();
     private void Awake()
     {
-        _Instane = this;
+        _Instance = this;
     }
     private void OnTriggerEnter(Collider col)
     {
