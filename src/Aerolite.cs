@@ -25,17 +25,17 @@ public class Aerolite : MonoBehaviour
         // effect and the damage are not repeated on later frames.
         if (transform.position.y < -0.2f && isTrigger)
         {
-            int i = 0;
+            int colorId = 0;
             Instantiate(AeroliteBoobEff, transform.position, Quaternion.identity);
             if (Magic3PlanSprite._Instance != null && Magic3PlanSprite._Instance.enemys != null)
             {
-                foreach (var a in Magic3PlanSprite._Instance.enemys)
+                foreach (var enemy in Magic3PlanSprite._Instance.enemys)
                 {
-                    if (a != null)
+                    if (enemy != null)
                     {
                         // Every enemy gets the same SetColor value, 0, before its damage message.
-                        a.BroadcastMessage("SetColor", i);
-                        a.BroadcastMessage("TakeDamage", Magic3._Instance.Magic3Harm);
+                        enemy.BroadcastMessage("SetColor", colorId);
+                        enemy.BroadcastMessage("TakeDamage", Magic3._Instance.Magic3Harm);
                     }
                 }
             }

@@ -12,7 +12,7 @@ public class Magic3PlanSprite : MonoBehaviour
     }
     private void OnTriggerEnter(Collider col)
     {
-        int num = 1;
+        int colorId = 1;
         if ((col.CompareTag("Enemy")) || (col.CompareTag("Attack"))
             || (col.CompareTag("Attack1"))
             || (col.CompareTag("Attack2"))
@@ -37,7 +37,7 @@ public class Magic3PlanSprite : MonoBehaviour
                 {
                     if (item != null)
                     {
-                        item.BroadcastMessage("SetColor", num);
+                        item.BroadcastMessage("SetColor", colorId);
                     }
                 }
             }
@@ -47,7 +47,7 @@ public class Magic3PlanSprite : MonoBehaviour
     }
     private void OnTriggerExit(Collider col)
     {
-        int num = 0;
+        int colorId = 0;
         if ((col.CompareTag("Enemy")) || (col.CompareTag("Attack"))
              || (col.CompareTag("Attack1"))
             || (col.CompareTag("Attack2"))
@@ -57,7 +57,7 @@ public class Magic3PlanSprite : MonoBehaviour
             || (col.CompareTag("Attack6")))
         {
             // SetColor 0 undoes the highlight sent on entry.
-            col.BroadcastMessage("SetColor", num);
+            col.BroadcastMessage("SetColor", colorId);
             enemys.Remove(col.gameObject);
 
         }
