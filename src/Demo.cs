@@ -47,7 +47,7 @@ public class Demo : MonoBehaviour
 		// finish.
 		if (loopedEffect && instance != null) Destroy(instance);
 
-		instance = (GameObject)Instantiate(effects[selected], transform.position, Quaternion.identity);
+		instance = Instantiate(effects[selected], transform.position, Quaternion.identity);
 		if (instance.GetComponent<ParticleAutoDestruction>() != null)
 			loopedEffect = false;
 		else

@@ -37,7 +37,7 @@ public class Magic3Plan : MonoBehaviour
                 {
                     Destroy(fire);
                 }
-                fire = Instantiate(firesprite, Vector3.zero, Quaternion.identity) as GameObject;
+                fire = Instantiate(firesprite, Vector3.zero, Quaternion.identity);
                 // Rotated 90 degrees about X so the sprite lies flat on the ground.
                 fire.transform.Rotate(new Vector3(90, 0, 0));
             }
@@ -66,7 +66,7 @@ public class Magic3Plan : MonoBehaviour
             if (fire != null)
             {
                 // The strike spawns 20 units up, above the marker, and is removed after 5 seconds.
-                par = Instantiate(particle, new Vector3(fire.transform.position.x, 20, fire.transform.position.z), Quaternion.identity) as GameObject;
+                par = Instantiate(particle, new Vector3(fire.transform.position.x, 20, fire.transform.position.z), Quaternion.identity);
                 
                 Audioman.Instance.OnPlay("YS",80);
                 Destroy(par, 5);
