@@ -15,15 +15,15 @@ public class ParticleAutoDestruction : MonoBehaviour
     void Update()
     {
         // With no particle systems, the object is destroyed on the first Update.
-        bool mstop = true;
+        bool allStopped = true;
         foreach (ParticleSystem ps in particleSystems)
         {
             if (!ps.isStopped)
             {
-                mstop = false;
+                allStopped = false;
             }
         }
-        if (mstop)
+        if (allStopped)
         {
             Destroy(gameObject);
         }
