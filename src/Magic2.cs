@@ -137,13 +137,13 @@ public class Magic2 : MonoBehaviour, IPointerDownHandler,IPointerUpHandler
     {
         // Heal is a percentage of max HP, with BigCB adding that many percent; 5000 HP with BigCB
         // 1 and level 1 heals 1010.
-        int forHP = (int)(PlayerPrefs.GetInt("MyHP", 5000) * (1 + PlayerPrefs.GetInt("BigCB", 1) / 100f) * (HPMultiplying * 0.01f));
+        int heal = (int)(PlayerPrefs.GetInt("MyHP", 5000) * (1 + PlayerPrefs.GetInt("BigCB", 1) / 100f) * (HPMultiplying * 0.01f));
         // Max HP is recomputed on every cast, so a changed MyHP or BigCB takes effect here.
         My._Instance.totalHp = (int)(PlayerPrefs.GetInt("MyHP", 5000) * (1 + PlayerPrefs.GetInt("BigCB", 1) / 100f));
-        print(forHP);
-        float forHP1 = My._Instance.hp + forHP;
+        print(heal);
+        float forHP1 = My._Instance.hp + heal;
         // A negative damage value is used to add health.
-        My._Instance.TakeDamage(-forHP);
+        My._Instance.TakeDamage(-heal);
         // Clamps health to the same max HP so the heal never overfills.
         if (My._Instance.hp >=(PlayerPrefs.GetInt("MyHP", 5000) * (1 + PlayerPrefs.GetInt("BigCB", 1) / 100f)))
         {
