@@ -141,7 +141,6 @@ public class Magic2 : MonoBehaviour, IPointerDownHandler,IPointerUpHandler
         // Max HP is recomputed on every cast, so a changed MyHP or BigCB takes effect here.
         My._Instance.totalHp = (int)(PlayerPrefs.GetInt("MyHP", 5000) * (1 + PlayerPrefs.GetInt("BigCB", 1) / 100f));
         print(heal);
-        float forHP1 = My._Instance.hp + heal;
         // A negative damage value is used to add health.
         My._Instance.TakeDamage(-heal);
         // Clamps health to the same max HP so the heal never overfills.
