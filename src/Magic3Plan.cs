@@ -83,22 +83,22 @@ public class Magic3Plan : MonoBehaviour
         {
             if (Input.GetMouseButton(0))
             {
-                int layerA = LayerMask.NameToLayer("Character");
+                int characterLayer = LayerMask.NameToLayer("Character");
                 LayerMask mask = 1 << LayerMask.NameToLayer("Character");
                 ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 
                 // Only the Character layer is hit, so the marker follows the ground under the
                 // finger rather than other objects.
-                if (Physics.Raycast(ray, out hit, float.MaxValue, 1 << layerA))
+                if (Physics.Raycast(ray, out hit, float.MaxValue, 1 << characterLayer))
                 {
                     if (hit.collider != null)
                     {
-                        Vector3 ver3f = new Vector3(hit.point.x, hit.point.y, hit.point.z);
+                        Vector3 hitPoint = new Vector3(hit.point.x, hit.point.y, hit.point.z);
                         if (fire != null)
                         {
 
                             // Kept just above the ground at 0.1 to avoid clipping into it.
-                            fire.transform.position = new Vector3(ver3f.x, 0.1f, ver3f.z);
+                            fire.transform.position = new Vector3(hitPoint.x, 0.1f, hitPoint.z);
                         }
                     }
                 }
