@@ -305,12 +305,12 @@ public class GameManager : MonoBehaviour
 
             //生成一个炮塔，设置名称和计数，修改名称
             GameObject tempT1 = Instantiate(T1, new Vector3(Random.Range(0, 1f), 2, Random.Range(0, 2f)), Quaternion.identity, Gun);
-            // Arrays cannot grow in place, so the old ids are copied into ss and a one-longer
+            // Arrays cannot grow in place, so the old ids are copied into oldIds and a one-longer
             // TnArray is rebuilt with the new id appended last.
-            int[] ss = new int[T1Array.Length];
+            int[] oldIds = new int[T1Array.Length];
             for (int i = 0; i < T1Array.Length; i++)
             {
-                ss[i] = T1Array[i];
+                oldIds[i] = T1Array[i];
             }
             // New ids come from a per-kind counter in "TnName" that only ever rises. It is not
             // reused after a sale, so ids stay unique within a kind. With a counter of 5 the new
@@ -319,12 +319,12 @@ public class GameManager : MonoBehaviour
             tempT1.BroadcastMessage("SetName", (PlayerPrefs.GetInt("T1Name") + 1).ToString());
             PlayerPrefs.SetInt("T1Name", PlayerPrefs.GetInt("T1Name") + 1);
 
-            T1Array = new int[ss.Length + 1];
-            for (int i = 0; i < ss.Length; i++)
+            T1Array = new int[oldIds.Length + 1];
+            for (int i = 0; i < oldIds.Length; i++)
             {
-                T1Array[i] = ss[i];
+                T1Array[i] = oldIds[i];
             }
-            T1Array[ss.Length] = PlayerPrefs.GetInt("T1Name");
+            T1Array[oldIds.Length] = PlayerPrefs.GetInt("T1Name");
 
             // The list is saved before placement, so the purchase is recorded even if Pickup
             // changes scene state afterwards.
@@ -355,21 +355,21 @@ public class GameManager : MonoBehaviour
 
             //生成一个炮塔，设置名称和计数，修改名称
             GameObject tempT2 = Instantiate(T2, new Vector3(Random.Range(0, 1f), 2, Random.Range(0, 2f)), Quaternion.identity, Gun);
-            int[] ss = new int[T2Array.Length];
+            int[] oldIds = new int[T2Array.Length];
             for (int i = 0; i < T2Array.Length; i++)
             {
-                ss[i] = T2Array[i];
+                oldIds[i] = T2Array[i];
             }
             tempT2.name = "T2" + (PlayerPrefs.GetInt("T2Name") + 1).ToString();
             tempT2.BroadcastMessage("SetName", (PlayerPrefs.GetInt("T2Name") + 1).ToString());
             PlayerPrefs.SetInt("T2Name", PlayerPrefs.GetInt("T2Name") + 1);
 
-            T2Array = new int[ss.Length + 1];
-            for (int i = 0; i < ss.Length; i++)
+            T2Array = new int[oldIds.Length + 1];
+            for (int i = 0; i < oldIds.Length; i++)
             {
-                T2Array[i] = ss[i];
+                T2Array[i] = oldIds[i];
             }
-            T2Array[ss.Length] = PlayerPrefs.GetInt("T2Name");
+            T2Array[oldIds.Length] = PlayerPrefs.GetInt("T2Name");
 
             MelranorPlayerprefs.SetIntArray("T2", T2Array);
 
@@ -394,21 +394,21 @@ public class GameManager : MonoBehaviour
 
             //生成一个炮塔，设置名称和计数，修改名称
             GameObject tempT3 = Instantiate(T3, new Vector3(Random.Range(0, 1f), 2, Random.Range(0, 2f)), Quaternion.identity, Gun);
-            int[] ss = new int[T3Array.Length];
+            int[] oldIds = new int[T3Array.Length];
             for (int i = 0; i < T3Array.Length; i++)
             {
-                ss[i] = T3Array[i];
+                oldIds[i] = T3Array[i];
             }
             tempT3.name = "T3" + (PlayerPrefs.GetInt("T3Name") + 1).ToString();
             tempT3.BroadcastMessage("SetName", (PlayerPrefs.GetInt("T3Name") + 1).ToString());
             PlayerPrefs.SetInt("T3Name", PlayerPrefs.GetInt("T3Name") + 1);
 
-            T3Array = new int[ss.Length + 1];
-            for (int i = 0; i < ss.Length; i++)
+            T3Array = new int[oldIds.Length + 1];
+            for (int i = 0; i < oldIds.Length; i++)
             {
-                T3Array[i] = ss[i];
+                T3Array[i] = oldIds[i];
             }
-            T3Array[ss.Length] = PlayerPrefs.GetInt("T3Name");
+            T3Array[oldIds.Length] = PlayerPrefs.GetInt("T3Name");
 
             MelranorPlayerprefs.SetIntArray("T3", T3Array);
 
@@ -433,21 +433,21 @@ public class GameManager : MonoBehaviour
 
             //生成一个炮塔，设置名称和计数，修改名称
             GameObject tempT4 = Instantiate(T4, new Vector3(Random.Range(0, 1f), 2, Random.Range(0, 2f)), Quaternion.identity, Gun);
-            int[] ss = new int[T4Array.Length];
+            int[] oldIds = new int[T4Array.Length];
             for (int i = 0; i < T4Array.Length; i++)
             {
-                ss[i] = T4Array[i];
+                oldIds[i] = T4Array[i];
             }
             tempT4.name = "T4" + (PlayerPrefs.GetInt("T4Name") + 1).ToString();
             tempT4.BroadcastMessage("SetName", (PlayerPrefs.GetInt("T4Name") + 1).ToString());
             PlayerPrefs.SetInt("T4Name", PlayerPrefs.GetInt("T4Name") + 1);
 
-            T4Array = new int[ss.Length + 1];
-            for (int i = 0; i < ss.Length; i++)
+            T4Array = new int[oldIds.Length + 1];
+            for (int i = 0; i < oldIds.Length; i++)
             {
-                T4Array[i] = ss[i];
+                T4Array[i] = oldIds[i];
             }
-            T4Array[ss.Length] = PlayerPrefs.GetInt("T4Name");
+            T4Array[oldIds.Length] = PlayerPrefs.GetInt("T4Name");
 
             MelranorPlayerprefs.SetIntArray("T4", T4Array);
 
@@ -472,21 +472,21 @@ public class GameManager : MonoBehaviour
 
             //生成一个炮塔，设置名称和计数，修改名称
             GameObject tempT5 = Instantiate(T5, new Vector3(Random.Range(0, 1f), 2, Random.Range(0, 2f)), Quaternion.identity, Gun);
-            int[] ss = new int[T5Array.Length];
+            int[] oldIds = new int[T5Array.Length];
             for (int i = 0; i < T5Array.Length; i++)
             {
-                ss[i] = T5Array[i];
+                oldIds[i] = T5Array[i];
             }
             tempT5.name = "T5" + (PlayerPrefs.GetInt("T5Name") + 1).ToString();
             tempT5.BroadcastMessage("SetName", (PlayerPrefs.GetInt("T5Name") + 1).ToString());
             PlayerPrefs.SetInt("T5Name", PlayerPrefs.GetInt("T5Name") + 1);
 
-            T5Array = new int[ss.Length + 1];
-            for (int i = 0; i < ss.Length; i++)
+            T5Array = new int[oldIds.Length + 1];
+            for (int i = 0; i < oldIds.Length; i++)
             {
-                T5Array[i] = ss[i];
+                T5Array[i] = oldIds[i];
             }
-            T5Array[ss.Length] = PlayerPrefs.GetInt("T5Name");
+            T5Array[oldIds.Length] = PlayerPrefs.GetInt("T5Name");
 
             MelranorPlayerprefs.SetIntArray("T5", T5Array);
 
@@ -511,21 +511,21 @@ public class GameManager : MonoBehaviour
 
             //生成一个炮塔，设置名称和计数，修改名称
             GameObject tempT6 = Instantiate(T6, new Vector3(Random.Range(0, 1f), 2, Random.Range(0, 2f)), Quaternion.identity, Gun);
-            int[] ss = new int[T6Array.Length];
+            int[] oldIds = new int[T6Array.Length];
             for (int i = 0; i < T6Array.Length; i++)
             {
-                ss[i] = T6Array[i];
+                oldIds[i] = T6Array[i];
             }
             tempT6.name = "T6" + (PlayerPrefs.GetInt("T6Name") + 1).ToString();
             tempT6.BroadcastMessage("SetName", (PlayerPrefs.GetInt("T6Name") + 1).ToString());
             PlayerPrefs.SetInt("T6Name", PlayerPrefs.GetInt("T6Name") + 1);
 
-            T6Array = new int[ss.Length + 1];
-            for (int i = 0; i < ss.Length; i++)
+            T6Array = new int[oldIds.Length + 1];
+            for (int i = 0; i < oldIds.Length; i++)
             {
-                T6Array[i] = ss[i];
+                T6Array[i] = oldIds[i];
             }
-            T6Array[ss.Length] = PlayerPrefs.GetInt("T6Name");
+            T6Array[oldIds.Length] = PlayerPrefs.GetInt("T6Name");
 
             MelranorPlayerprefs.SetIntArray("T6", T6Array);
 
@@ -552,21 +552,21 @@ public class GameManager : MonoBehaviour
 
 
         GameObject tempT1 = Instantiate(T1, new Vector3(0, 2, 0), Quaternion.identity, Gun);
-        int[] ss = new int[T1Array.Length];
+        int[] oldIds = new int[T1Array.Length];
         for (int i = 0; i < T1Array.Length; i++)
         {
-            ss[i] = T1Array[i];
+            oldIds[i] = T1Array[i];
         }
         tempT1.name = "T1" + (PlayerPrefs.GetInt("T1Name") + 1).ToString();
         tempT1.BroadcastMessage("SetName", (PlayerPrefs.GetInt("T1Name") + 1).ToString());
         PlayerPrefs.SetInt("T1Name", PlayerPrefs.GetInt("T1Name") + 1);
 
-        T1Array = new int[ss.Length + 1];
-        for (int i = 0; i < ss.Length; i++)
+        T1Array = new int[oldIds.Length + 1];
+        for (int i = 0; i < oldIds.Length; i++)
         {
-            T1Array[i] = ss[i];
+            T1Array[i] = oldIds[i];
         }
-        T1Array[ss.Length] = PlayerPrefs.GetInt("T1Name");
+        T1Array[oldIds.Length] = PlayerPrefs.GetInt("T1Name");
 
         MelranorPlayerprefs.SetIntArray("T1", T1Array);
 
