@@ -165,11 +165,10 @@ public class GameManager : MonoBehaviour
                 GameObject tempT1 = Instantiate(T1, new Vector3(Random.Range(0, 1f), 2, Random.Range(0, 2f)), Quaternion.identity, Gun);
                 string T1Name = "T1" + T1Array[i].ToString();
                 tempT1.name = T1Name;
-                string T1Name2 = T1Name;
                 tempT1.BroadcastMessage("SetName", T1Array[i].ToString());
                 // A stored value of 2 under "Warehouse" + name marks a turret as held in the
                 // depot. Any other value, including the missing default 0, places it on the field.
-                if (PlayerPrefs.GetInt("Warehouse" + T1Name2) == 2)
+                if (PlayerPrefs.GetInt("Warehouse" + T1Name) == 2)
                     UPickup._Instance.PickupWarehouse(tempT1, 0, 0);
                 else
                     UPickup._Instance.NOPickupWarehouse(tempT1, 0, 0);
@@ -181,9 +180,8 @@ public class GameManager : MonoBehaviour
                 GameObject tempT2 = Instantiate(T2, new Vector3(Random.Range(0, 1f), 2, Random.Range(0, 2f)), Quaternion.identity, Gun);
                 string T2Name = "T2" + T2Array[i].ToString();
                 tempT2.name = T2Name;
-                string T2Name2 = T2Name;
                 tempT2.BroadcastMessage("SetName", T2Array[i].ToString());
-                if (PlayerPrefs.GetInt("Warehouse" + T2Name2) == 2)
+                if (PlayerPrefs.GetInt("Warehouse" + T2Name) == 2)
                     UPickup._Instance.PickupWarehouse(tempT2, 1, 1);
                 else
                     UPickup._Instance.NOPickupWarehouse(tempT2, 1, 1);
@@ -195,9 +193,8 @@ public class GameManager : MonoBehaviour
                 GameObject tempT3 = Instantiate(T3, new Vector3(Random.Range(0, 1f), 2, Random.Range(0, 2f)), Quaternion.identity, Gun);
                 string T3Name = "T3" + T3Array[i].ToString();
                 tempT3.name = T3Name;
-                string T3Name2 = T3Name;
                 tempT3.BroadcastMessage("SetName", T3Array[i].ToString());
-                if (PlayerPrefs.GetInt("Warehouse" + T3Name2) == 2)
+                if (PlayerPrefs.GetInt("Warehouse" + T3Name) == 2)
                     UPickup._Instance.PickupWarehouse(tempT3, 2, 2);
                 else
                     UPickup._Instance.NOPickupWarehouse(tempT3, 2, 2);
@@ -209,9 +206,8 @@ public class GameManager : MonoBehaviour
                 GameObject tempT4 = Instantiate(T4, new Vector3(Random.Range(0, 1f), 2, Random.Range(0, 2f)), Quaternion.identity, Gun);
                 string T4Name = "T4" + T4Array[i].ToString();
                 tempT4.name = T4Name;
-                string T4Name2 = T4Name;
                 tempT4.BroadcastMessage("SetName", T4Array[i].ToString());
-                if (PlayerPrefs.GetInt("Warehouse" + T4Name2) == 2)
+                if (PlayerPrefs.GetInt("Warehouse" + T4Name) == 2)
                     UPickup._Instance.PickupWarehouse(tempT4, 3, 3);
                 else
                     UPickup._Instance.NOPickupWarehouse(tempT4, 3, 3);
@@ -223,9 +219,8 @@ public class GameManager : MonoBehaviour
                 GameObject tempT5 = Instantiate(T5, new Vector3(Random.Range(0, 1f), 2, Random.Range(0, 2f)), Quaternion.identity, Gun);
                 string T5Name = "T5" + T5Array[i].ToString();
                 tempT5.name = T5Name;
-                string T5Name2 = T5Name;
                 tempT5.BroadcastMessage("SetName", T5Array[i].ToString());
-                if (PlayerPrefs.GetInt("Warehouse" + T5Name2) == 2)
+                if (PlayerPrefs.GetInt("Warehouse" + T5Name) == 2)
                     UPickup._Instance.PickupWarehouse(tempT5, 4, 4);
                 else
                     UPickup._Instance.NOPickupWarehouse(tempT5, 4, 4);
@@ -237,9 +232,8 @@ public class GameManager : MonoBehaviour
                 GameObject tempT6 = Instantiate(T6, new Vector3(Random.Range(0, 1f), 2, Random.Range(0, 2f)), Quaternion.identity, Gun);
                 string T6Name = "T6" + T6Array[i].ToString();
                 tempT6.name = T6Name;
-                string T6Name2 = T6Name;
                 tempT6.BroadcastMessage("SetName", T6Array[i].ToString());
-                if (PlayerPrefs.GetInt("Warehouse" + T6Name2) == 2)
+                if (PlayerPrefs.GetInt("Warehouse" + T6Name) == 2)
                     UPickup._Instance.PickupWarehouse(tempT6, 5, 5);
                 else
                     UPickup._Instance.NOPickupWarehouse(tempT6, 5, 5);
@@ -612,9 +606,8 @@ public class GameManager : MonoBehaviour
             // Starter turrets are named from the loop index 0..n-1, the ids saved above.
             string T1Name = "T1" + i.ToString();
             tempT1.name = T1Name;
-            string T1Name2 = T1Name;
             tempT1.BroadcastMessage("SetName", i.ToString());
-            if (PlayerPrefs.GetInt("Warehouse" + T1Name2) == 2)
+            if (PlayerPrefs.GetInt("Warehouse" + T1Name) == 2)
                 UPickup._Instance.PickupWarehouse(tempT1, 0, 0);
             else
                 UPickup._Instance.NOPickupWarehouse(tempT1, 0, 0);
@@ -629,9 +622,8 @@ public class GameManager : MonoBehaviour
             GameObject tempT2 = Instantiate(T2, new Vector3(Random.Range(0, 1f), 2, Random.Range(0, 2f)), Quaternion.identity, Gun);
             string T2Name = "T2" + i.ToString();
             tempT2.name = T2Name;
-            string T2Name2 = T2Name;
             tempT2.BroadcastMessage("SetName", i.ToString());
-            if (PlayerPrefs.GetInt("Warehouse" + T2Name2) == 2)
+            if (PlayerPrefs.GetInt("Warehouse" + T2Name) == 2)
                 UPickup._Instance.PickupWarehouse(tempT2, 1, 1);
             else
                 UPickup._Instance.NOPickupWarehouse(tempT2, 1, 1);
@@ -646,9 +638,8 @@ public class GameManager : MonoBehaviour
             GameObject tempT3 = Instantiate(T3, new Vector3(Random.Range(0, 1f), 2, Random.Range(0, 2f)), Quaternion.identity, Gun);
             string T3Name = "T3" + i.ToString();
             tempT3.name = T3Name;
-            string T3Name2 = T3Name;
             tempT3.BroadcastMessage("SetName", i.ToString());
-            if (PlayerPrefs.GetInt("Warehouse" + T3Name2) == 2)
+            if (PlayerPrefs.GetInt("Warehouse" + T3Name) == 2)
                 UPickup._Instance.PickupWarehouse(tempT3, 2, 2);
             else
                 UPickup._Instance.NOPickupWarehouse(tempT3, 2, 2);
@@ -663,9 +654,8 @@ public class GameManager : MonoBehaviour
             GameObject tempT4 = Instantiate(T4, new Vector3(Random.Range(0, 1f), 2, Random.Range(0, 2f)), Quaternion.identity, Gun);
             string T4Name = "T4" + i.ToString();
             tempT4.name = T4Name;
-            string T4Name2 = T4Name;
             tempT4.BroadcastMessage("SetName", i.ToString());
-            if (PlayerPrefs.GetInt("Warehouse" + T4Name2) == 2)
+            if (PlayerPrefs.GetInt("Warehouse" + T4Name) == 2)
                 UPickup._Instance.PickupWarehouse(tempT4, 3, 3);
             else
                 UPickup._Instance.NOPickupWarehouse(tempT4, 3, 3);
@@ -680,9 +670,8 @@ public class GameManager : MonoBehaviour
             GameObject tempT5 = Instantiate(T5, new Vector3(Random.Range(0, 1f), 2, Random.Range(0, 2f)), Quaternion.identity, Gun);
             string T5Name = "T5" + i.ToString();
             tempT5.name = T5Name;
-            string T5Name2 = T5Name;
             tempT5.BroadcastMessage("SetName", i.ToString());
-            if (PlayerPrefs.GetInt("Warehouse" + T5Name2) == 2)
+            if (PlayerPrefs.GetInt("Warehouse" + T5Name) == 2)
                 UPickup._Instance.PickupWarehouse(tempT5, 4, 4);
             else
                 UPickup._Instance.NOPickupWarehouse(tempT5, 4, 4);
@@ -697,9 +686,8 @@ public class GameManager : MonoBehaviour
             GameObject tempT6 = Instantiate(T6, new Vector3(Random.Range(0, 1f), 2, Random.Range(0, 2f)), Quaternion.identity, Gun);
             string T6Name = "T6" + i.ToString();
             tempT6.name = T6Name;
-            string T6Name2 = T6Name;
             tempT6.BroadcastMessage("SetName", i.ToString());
-            if (PlayerPrefs.GetInt("Warehouse" + T6Name2) == 2)
+            if (PlayerPrefs.GetInt("Warehouse" + T6Name) == 2)
                 UPickup._Instance.PickupWarehouse(tempT6, 5, 5);
             else
                 UPickup._Instance.NOPickupWarehouse(tempT6, 5, 5);
