@@ -44,33 +44,33 @@ public class UPickup : MonoBehaviour
     /// </summary>
     public void TurretNum()
     {
-        int t = PlayerPrefs.GetInt("TurretNums",4);
-        for (int i = 0; i < t; i++)
+        int slotCount = PlayerPrefs.GetInt("TurretNums",4);
+        for (int i = 0; i < slotCount; i++)
         {
            cells[i].transform.GetChild(0).gameObject.GetComponent<Image>().overrideSprite = TurretNumImage;
            cells[i].transform.GetChild(0).gameObject.tag = "UCell";
         }
     }
     /// <summary>
-    /// Buys one more slot for unm coins. The check is &gt;=, so spending the exact balance is
+    /// Buys one more slot for price coins. The check is &gt;=, so spending the exact balance is
     /// allowed and leaves zero coins.
     /// </summary>
-    public void TurretNum(int unm)
+    public void TurretNum(int price)
     {
 
-        if (PlayerPrefs.GetInt("Coin") >= unm)
+        if (PlayerPrefs.GetInt("Coin") >= price)
         {
             // The count is saved before the cells are repainted, so the loop below already covers
             // the new slot. No upper bound is checked, so cells must be long enough for every
             // unlock.
             PlayerPrefs.SetInt("TurretNums", PlayerPrefs.GetInt("TurretNums", 4) + 1);
-            int t1 = PlayerPrefs.GetInt("TurretNums", 4);
-            for (int i = 0; i < t1; i++)
+            int slotCount = PlayerPrefs.GetInt("TurretNums", 4);
+            for (int i = 0; i < slotCount; i++)
             {
               cells[i].transform.GetChild(0).gameObject.GetComponent<Image>().overrideSprite = TurretNumImage;
               cells[i].transform.GetChild(0).gameObject.tag = "UCell";
             }
-          PlayerPrefs.SetInt("Coin",PlayerPrefs.GetInt("Coin")-unm);
+          PlayerPrefs.SetInt("Coin",PlayerPrefs.GetInt("Coin")-price);
             // The panel level is the slot count minus three. With the default 4 slots it is 1, and
             // after one unlock (5 slots) it is 2.
             UIManager._Instance.PTLV = PlayerPrefs.GetInt("TurretNums", 4) - 3;
