@@ -337,104 +337,104 @@ public class UPickup : MonoBehaviour
         switch (ga.name.Substring(0, 2))
         {
             case "T1":
-                TowerCsv t = DataCtrl.Instance.LoadTowerID(PlayerPrefs.GetInt(ga.name, 1));
-                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(1).GetComponent<Text>().text = t.Describe;
-                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(0).GetChild(0).GetChild(0).GetComponent<Text>().text = "Lv " + t.LV;
-                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(2).GetChild(2).GetComponent<Text>().text = t.Attack + "";
-                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(3).GetChild(2).GetComponent<Text>().text = t.AttackSpeed + "";
+                TowerCsv tower = DataCtrl.Instance.LoadTowerID(PlayerPrefs.GetInt(ga.name, 1));
+                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(1).GetComponent<Text>().text = tower.Describe;
+                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(0).GetChild(0).GetChild(0).GetComponent<Text>().text = "Lv " + tower.LV;
+                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(2).GetChild(2).GetComponent<Text>().text = tower.Attack + "";
+                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(3).GetChild(2).GetComponent<Text>().text = tower.AttackSpeed + "";
                 // This shows the Gold of the current level row, which is not included in the sell
                 // price.
-                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(4).GetChild(0).GetComponent<Text>().text = t.Gold + "";
+                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(4).GetChild(0).GetComponent<Text>().text = tower.Gold + "";
                 int price1 = 0;
                 // Reset first so a stale price from another turret never carries over.
                 SellCoin = 0;
-                for (int i = 1; i <= t.LV; i++)
+                for (int i = 1; i <= tower.LV; i++)
                 {
-                    TowerCsv q = DataCtrl.Instance.LoadTowerID(i);
-                    price1 += q.Gold;
+                    TowerCsv levelRow = DataCtrl.Instance.LoadTowerID(i);
+                    price1 += levelRow.Gold;
                     if (GameManager._Instance.DebugSwitch)
                     {
-                        Debug.LogWarning(q.Gold);
+                        Debug.LogWarning(levelRow.Gold);
                     }
                 }
                 SellCoin = (int)(price1 * 0.6);
-                ui.transform.GetChild(1).gameObject.GetComponent<Text>().text = "lv" + t.LV;
+                ui.transform.GetChild(1).gameObject.GetComponent<Text>().text = "lv" + tower.LV;
                 if (GameManager._Instance.DebugSwitch)
                 {
                     Debug.Log("塔1");
                 }
                 break;
             case "T2":
-                TurretCsv y = DataCtrl.Instance.LoadTTurretID(PlayerPrefs.GetInt(ga.name, 1));
-                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(1).GetComponent<Text>().text = y.Describe;
-                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(0).GetChild(0).GetChild(0).GetComponent<Text>().text = "Lv " + y.LV;
-                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(2).GetChild(2).GetComponent<Text>().text = y.Attack + "";
-                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(3).GetChild(2).GetComponent<Text>().text = y.AttackSpeed + "";
-                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(4).GetChild(0).GetComponent<Text>().text = y.Gold + "";
+                TurretCsv turret = DataCtrl.Instance.LoadTTurretID(PlayerPrefs.GetInt(ga.name, 1));
+                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(1).GetComponent<Text>().text = turret.Describe;
+                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(0).GetChild(0).GetChild(0).GetComponent<Text>().text = "Lv " + turret.LV;
+                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(2).GetChild(2).GetComponent<Text>().text = turret.Attack + "";
+                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(3).GetChild(2).GetComponent<Text>().text = turret.AttackSpeed + "";
+                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(4).GetChild(0).GetComponent<Text>().text = turret.Gold + "";
                 int price2 = 0;
                 SellCoin = 0;
-                for (int i = 1; i <= y.LV; i++)
+                for (int i = 1; i <= turret.LV; i++)
                 {
-                    TurretCsv q = DataCtrl.Instance.LoadTTurretID(i);
-                    price2 += q.Gold;
+                    TurretCsv levelRow = DataCtrl.Instance.LoadTTurretID(i);
+                    price2 += levelRow.Gold;
                     if (GameManager._Instance.DebugSwitch)
                     {
-                        Debug.LogWarning(q.Gold);
+                        Debug.LogWarning(levelRow.Gold);
                     }
                 }
                 SellCoin = (int)(price2 * 0.6);
-                ui.transform.GetChild(1).gameObject.GetComponent<Text>().text = "lv" + y.LV;
+                ui.transform.GetChild(1).gameObject.GetComponent<Text>().text = "lv" + turret.LV;
                 if (GameManager._Instance.DebugSwitch)
                 {
                     Debug.Log("塔2");
                 }
                 break;
             case "T3":
-                TurretSpeedCsv u = DataCtrl.Instance.LoadTTurretSpeedID(PlayerPrefs.GetInt(ga.name, 1));
-                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(1).GetComponent<Text>().text = u.Describe;
-                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(0).GetChild(0).GetChild(0).GetComponent<Text>().text = "Lv " + u.LV;
-                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(2).GetChild(2).GetComponent<Text>().text = u.Attack + "";
-                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(3).GetChild(2).GetComponent<Text>().text = u.AttackSpeed + "";
-                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(4).GetChild(0).GetComponent<Text>().text = u.Gold + "";
+                TurretSpeedCsv turretSpeed = DataCtrl.Instance.LoadTTurretSpeedID(PlayerPrefs.GetInt(ga.name, 1));
+                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(1).GetComponent<Text>().text = turretSpeed.Describe;
+                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(0).GetChild(0).GetChild(0).GetComponent<Text>().text = "Lv " + turretSpeed.LV;
+                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(2).GetChild(2).GetComponent<Text>().text = turretSpeed.Attack + "";
+                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(3).GetChild(2).GetComponent<Text>().text = turretSpeed.AttackSpeed + "";
+                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(4).GetChild(0).GetComponent<Text>().text = turretSpeed.Gold + "";
                 int price3 = 0;
                 SellCoin = 0;
-                for (int i = 1; i <= u.LV; i++)
+                for (int i = 1; i <= turretSpeed.LV; i++)
                 {
-                    TurretSpeedCsv q = DataCtrl.Instance.LoadTTurretSpeedID(i);
-                    price3 += q.Gold;
+                    TurretSpeedCsv levelRow = DataCtrl.Instance.LoadTTurretSpeedID(i);
+                    price3 += levelRow.Gold;
                     if (GameManager._Instance.DebugSwitch)
                     {
-                        Debug.LogWarning(q.Gold);
+                        Debug.LogWarning(levelRow.Gold);
                     }
                 }
                 SellCoin = (int)(price3 * 0.6);
-                ui.transform.GetChild(1).gameObject.GetComponent<Text>().text = "lv" + u.LV;
+                ui.transform.GetChild(1).gameObject.GetComponent<Text>().text = "lv" + turretSpeed.LV;
                 if (GameManager._Instance.DebugSwitch)
                 {
                     Debug.Log("塔3");
                 }
                 break;
             case "T4":
-                TurretDownCsv o = DataCtrl.Instance.LoadTTurretDownID(PlayerPrefs.GetInt(ga.name, 1));
-                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(1).GetComponent<Text>().text = o.Describe;
-                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(0).GetChild(0).GetChild(0).GetComponent<Text>().text = "Lv " + o.LV;
-                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(2).GetChild(2).GetComponent<Text>().text = o.Attack + "";
-                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(3).GetChild(2).GetComponent<Text>().text = o.AttackSpeed + "";
-                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(4).GetChild(0).GetComponent<Text>().text = o.Gold + "";
+                TurretDownCsv turretDown = DataCtrl.Instance.LoadTTurretDownID(PlayerPrefs.GetInt(ga.name, 1));
+                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(1).GetComponent<Text>().text = turretDown.Describe;
+                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(0).GetChild(0).GetChild(0).GetComponent<Text>().text = "Lv " + turretDown.LV;
+                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(2).GetChild(2).GetComponent<Text>().text = turretDown.Attack + "";
+                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(3).GetChild(2).GetComponent<Text>().text = turretDown.AttackSpeed + "";
+                UIManager._Instance.Reinforce.transform.GetChild(0).GetChild(2).GetChild(4).GetChild(0).GetComponent<Text>().text = turretDown.Gold + "";
                 int price4 = 0;
                 SellCoin = 0;
-                for (int i = 1; i <= o.LV; i++)
+                for (int i = 1; i <= turretDown.LV; i++)
                 {
-                    TurretDownCsv q = DataCtrl.Instance.LoadTTurretDownID(i);
-                    price4 += q.Gold;
+                    TurretDownCsv levelRow = DataCtrl.Instance.LoadTTurretDownID(i);
+                    price4 += levelRow.Gold;
 
                     if (GameManager._Instance.DebugSwitch)
                     {
-                        Debug.LogWarning(q.Gold);
+                        Debug.LogWarning(levelRow.Gold);
                     }
                 }
                 SellCoin = (int)(price4 * 0.6);
-                ui.transform.GetChild(1).gameObject.GetComponent<Text>().text = "lv" + o.LV;
+                ui.transform.GetChild(1).gameObject.GetComponent<Text>().text = "lv" + turretDown.LV;
                 if (GameManager._Instance.DebugSwitch)
                 {
                     Debug.Log("塔4");
@@ -451,11 +451,11 @@ public class UPickup : MonoBehaviour
                 SellCoin = 0;
                 for (int i = 1; i <= Thunderbolt.LV; i++)
                 {
-                    ThunderboltCsv q = DataCtrl.Instance.LoadThunderboltID(i);
-                    price5 += q.Gold;
+                    ThunderboltCsv levelRow = DataCtrl.Instance.LoadThunderboltID(i);
+                    price5 += levelRow.Gold;
                     if (GameManager._Instance.DebugSwitch)
                     {
-                        Debug.LogWarning(q.Gold);
+                        Debug.LogWarning(levelRow.Gold);
                     }
                 }
                 SellCoin = (int)(price5 * 0.6);
@@ -476,11 +476,11 @@ public class UPickup : MonoBehaviour
                 SellCoin = 0;
                 for (int i = 1; i <= Bounce.LV; i++)
                 {
-                    BounceCsv q = DataCtrl.Instance.LoadBounceID(i);
-                    price6 += q.Gold;
+                    BounceCsv levelRow = DataCtrl.Instance.LoadBounceID(i);
+                    price6 += levelRow.Gold;
                     if (GameManager._Instance.DebugSwitch)
                     {
-                        Debug.LogWarning(q.Gold);
+                        Debug.LogWarning(levelRow.Gold);
                     }
                 }
                 SellCoin = (int)(price6 * 0.6);
