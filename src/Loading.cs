@@ -9,22 +9,22 @@ public class Loading : MonoBehaviour
         if (PlayerPrefs.GetInt("greenhand", 0) == 0)
         {
             PlayerPrefs.SetInt("greenhand", 1);
-            LodaGreenHands();
+            LoadGreenHand();
         }
         else
         {
-            Loda();
+            LoadGame();
         }
        
         // Runs after LoadScene is requested; the scene switch itself takes effect at the end of
         // the frame.
         UIData._Instance.ShowAd();
     }
-    private void Loda()
+    private void LoadGame()
     {
         SceneManager.LoadScene("Game");
     }
-    private void LodaGreenHands()
+    private void LoadGreenHand()
     {
         SceneManager.LoadScene("GreenHand");
     }
