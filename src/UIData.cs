@@ -86,8 +86,8 @@ public class UIData : MonoBehaviour //安卓初始化
         // false, and the string keeps growing.
         if (!PlayerPrefs.GetString("AllDay").Contains(DateTime.Now.ToLongDateString().ToString()))
         {
-            string Airdropstr = PlayerPrefs.GetString("AllDay");
-            PlayerPrefs.SetString("AllDay", Airdropstr + '/' + DateTime.Now.ToLongDateString().ToString());
+            string allDays = PlayerPrefs.GetString("AllDay");
+            PlayerPrefs.SetString("AllDay", allDays + '/' + DateTime.Now.ToLongDateString().ToString());
             return true;
         }
         return false;
@@ -109,8 +109,8 @@ public class UIData : MonoBehaviour //安卓初始化
     {
         // Random.Range with ints excludes 101, giving 1 to 100; true for values up to id, so id 30
         // gives 30%.
-        int Idnum = UnityEngine.Random.Range(1, 101);
-        if (Idnum <= id)
+        int roll = UnityEngine.Random.Range(1, 101);
+        if (roll <= id)
         {
             return true;
         }
