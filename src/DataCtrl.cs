@@ -120,62 +120,62 @@ public class DataCtrl : Singleton<DataCtrl>{
             }
             if (item.Key == "LV")
             {
-                foreach (var Ceng in dicBounce["LV"])
+                foreach (var lv in dicBounce["LV"])
                 {
                     // The inner key is the row key parsed with GameTool.IntNum, the same way the
                     // Index list is built, which is what lets the build loop below match rows by
                     // ID.
-                    DicLV[GameTool.IntNum(Ceng.Key)] = GameTool.IntNum(Ceng.Value);
+                    DicLV[GameTool.IntNum(lv.Key)] = GameTool.IntNum(lv.Value);
                 }
             }
 
             if (item.Key == "Attack")
             {
-                foreach (var Demol in dicBounce["Attack"])
+                foreach (var attack in dicBounce["Attack"])
                 {
-                    DicAttack[GameTool.IntNum(Demol.Key)] = GameTool.FloatNum(Demol.Value);
+                    DicAttack[GameTool.IntNum(attack.Key)] = GameTool.FloatNum(attack.Value);
                 }
             }
             if (item.Key == "AttackSpeed")
             {
-                foreach (var Sum in dicBounce["AttackSpeed"])
+                foreach (var attackSpeed in dicBounce["AttackSpeed"])
                 {
-                    DicAttackSpeed[GameTool.IntNum(Sum.Key)] = GameTool.FloatNum(Sum.Value);
+                    DicAttackSpeed[GameTool.IntNum(attackSpeed.Key)] = GameTool.FloatNum(attackSpeed.Value);
                 }
             }
             if (item.Key == "AttackRange")
             {
-                foreach (var d1 in dicBounce["AttackRange"])
+                foreach (var attackRange in dicBounce["AttackRange"])
                 {
-                    DicAttackRange[GameTool.IntNum(d1.Key)] = GameTool.FloatNum(d1.Value);
+                    DicAttackRange[GameTool.IntNum(attackRange.Key)] = GameTool.FloatNum(attackRange.Value);
                 }
             }
             if (item.Key == "Extra")
             {
-                foreach (var d2 in dicBounce["Extra"])
+                foreach (var extra in dicBounce["Extra"])
                 {
-                    DicExtra[GameTool.IntNum(d2.Key)] = GameTool.FloatNum(d2.Value);
+                    DicExtra[GameTool.IntNum(extra.Key)] = GameTool.FloatNum(extra.Value);
                 }
             }
             if (item.Key == "Extra2")
             {
-                foreach (var d3 in dicBounce["Extra2"])
+                foreach (var extra2 in dicBounce["Extra2"])
                 {
-                    DicExtra2[GameTool.IntNum(d3.Key)] = GameTool.FloatNum(d3.Value);
+                    DicExtra2[GameTool.IntNum(extra2.Key)] = GameTool.FloatNum(extra2.Value);
                 }
             }
             if (item.Key == "Gold")
             {
-                foreach (var d4 in dicBounce["Gold"])
+                foreach (var gold in dicBounce["Gold"])
                 {
-                    DGold[GameTool.IntNum(d4.Key)] = GameTool.IntNum(d4.Value);
+                    DGold[GameTool.IntNum(gold.Key)] = GameTool.IntNum(gold.Value);
                 }
             }
             if (item.Key == "Describe")
             {
-                foreach (var d5 in dicBounce["Describe"])
+                foreach (var describe in dicBounce["Describe"])
                 {
-                    DicDescribe[GameTool.IntNum(d5.Key)] = d5.Value;
+                    DicDescribe[GameTool.IntNum(describe.Key)] = describe.Value;
                 }
             }
 
@@ -230,59 +230,59 @@ public class DataCtrl : Singleton<DataCtrl>{
             }
             if (item.Key == "LV")
             {
-                foreach (var Ceng in dicThunderbolt["LV"])
+                foreach (var lv in dicThunderbolt["LV"])
                 {
-                    DicLV[GameTool.IntNum(Ceng.Key)] = GameTool.IntNum(Ceng.Value);
+                    DicLV[GameTool.IntNum(lv.Key)] = GameTool.IntNum(lv.Value);
                 }
             }
 
             if (item.Key == "Attack")
             {
-                foreach (var Demol in dicThunderbolt["Attack"])
+                foreach (var attack in dicThunderbolt["Attack"])
                 {
-                    DicAttack[GameTool.IntNum(Demol.Key)] = GameTool.FloatNum(Demol.Value);
+                    DicAttack[GameTool.IntNum(attack.Key)] = GameTool.FloatNum(attack.Value);
                 }
             }
             if (item.Key == "AttackSpeed")
             {
-                foreach (var Sum in dicThunderbolt["AttackSpeed"])
+                foreach (var attackSpeed in dicThunderbolt["AttackSpeed"])
                 {
-                    DicAttackSpeed[GameTool.IntNum(Sum.Key)] = GameTool.FloatNum(Sum.Value);
+                    DicAttackSpeed[GameTool.IntNum(attackSpeed.Key)] = GameTool.FloatNum(attackSpeed.Value);
                 }
             }
             if (item.Key == "AttackRange")
             {
-                foreach (var d1 in dicThunderbolt["AttackRange"])
+                foreach (var attackRange in dicThunderbolt["AttackRange"])
                 {
-                    DicAttackRange[GameTool.IntNum(d1.Key)] = GameTool.FloatNum(d1.Value);
+                    DicAttackRange[GameTool.IntNum(attackRange.Key)] = GameTool.FloatNum(attackRange.Value);
                 }
             }
             if (item.Key == "Extra")
             {
-                foreach (var d2 in dicThunderbolt["Extra"])
+                foreach (var extra in dicThunderbolt["Extra"])
                 {
-                    DicExtra[GameTool.IntNum(d2.Key)] = GameTool.FloatNum(d2.Value);
+                    DicExtra[GameTool.IntNum(extra.Key)] = GameTool.FloatNum(extra.Value);
                 }
             }
             if (item.Key == "Extra2")
             {
-                foreach (var d3 in dicThunderbolt["Extra2"])
+                foreach (var extra2 in dicThunderbolt["Extra2"])
                 {
-                    DicExtra2[GameTool.IntNum(d3.Key)] = GameTool.FloatNum(d3.Value);
+                    DicExtra2[GameTool.IntNum(extra2.Key)] = GameTool.FloatNum(extra2.Value);
                 }
             }
             if (item.Key == "Gold")
             {
-                foreach (var d4 in dicThunderbolt["Gold"])
+                foreach (var gold in dicThunderbolt["Gold"])
                 {
-                    DGold[GameTool.IntNum(d4.Key)] = GameTool.IntNum(d4.Value);
+                    DGold[GameTool.IntNum(gold.Key)] = GameTool.IntNum(gold.Value);
                 }
             }
             if (item.Key == "Describe")
             {
-                foreach (var d5 in dicThunderbolt["Describe"])
+                foreach (var describe in dicThunderbolt["Describe"])
                 {
-                    DicDescribe[GameTool.IntNum(d5.Key)] = d5.Value;
+                    DicDescribe[GameTool.IntNum(describe.Key)] = describe.Value;
                 }
             }
 
@@ -333,59 +333,59 @@ public class DataCtrl : Singleton<DataCtrl>{
             }
             if (item.Key == "LV")
             {
-                foreach (var Ceng in dicTurretSpeed["LV"])
+                foreach (var lv in dicTurretSpeed["LV"])
                 {
-                    DicLV[GameTool.IntNum(Ceng.Key)] = GameTool.IntNum(Ceng.Value);
+                    DicLV[GameTool.IntNum(lv.Key)] = GameTool.IntNum(lv.Value);
                 }
             }
 
             if (item.Key == "Attack")
             {
-                foreach (var Demol in dicTurretSpeed["Attack"])
+                foreach (var attack in dicTurretSpeed["Attack"])
                 {
-                    DicAttack[GameTool.IntNum(Demol.Key)] = GameTool.FloatNum(Demol.Value);
+                    DicAttack[GameTool.IntNum(attack.Key)] = GameTool.FloatNum(attack.Value);
                 }
             }
             if (item.Key == "AttackSpeed")
             {
-                foreach (var Sum in dicTurretSpeed["AttackSpeed"])
+                foreach (var attackSpeed in dicTurretSpeed["AttackSpeed"])
                 {
-                    DicAttackSpeed[GameTool.IntNum(Sum.Key)] = GameTool.FloatNum(Sum.Value);
+                    DicAttackSpeed[GameTool.IntNum(attackSpeed.Key)] = GameTool.FloatNum(attackSpeed.Value);
                 }
             }
             if (item.Key == "AttackRange")
             {
-                foreach (var d1 in dicTurretSpeed["AttackRange"])
+                foreach (var attackRange in dicTurretSpeed["AttackRange"])
                 {
-                    DicAttackRange[GameTool.IntNum(d1.Key)] = GameTool.FloatNum(d1.Value);
+                    DicAttackRange[GameTool.IntNum(attackRange.Key)] = GameTool.FloatNum(attackRange.Value);
                 }
             }
             if (item.Key == "Extra")
             {
-                foreach (var d2 in dicTurretSpeed["Extra"])
+                foreach (var extra in dicTurretSpeed["Extra"])
                 {
-                    DicExtra[GameTool.IntNum(d2.Key)] = GameTool.FloatNum(d2.Value);
+                    DicExtra[GameTool.IntNum(extra.Key)] = GameTool.FloatNum(extra.Value);
                 }
             }
             if (item.Key == "Extra2")
             {
-                foreach (var d3 in dicTurretSpeed["Extra2"])
+                foreach (var extra2 in dicTurretSpeed["Extra2"])
                 {
-                    DicExtra2[GameTool.IntNum(d3.Key)] = GameTool.FloatNum(d3.Value);
+                    DicExtra2[GameTool.IntNum(extra2.Key)] = GameTool.FloatNum(extra2.Value);
                 }
             }
             if (item.Key == "Gold")
             {
-                foreach (var d4 in dicTurretSpeed["Gold"])
+                foreach (var gold in dicTurretSpeed["Gold"])
                 {
-                    DGold[GameTool.IntNum(d4.Key)] = GameTool.IntNum(d4.Value);
+                    DGold[GameTool.IntNum(gold.Key)] = GameTool.IntNum(gold.Value);
                 }
             }
             if (item.Key == "Describe")
             {
-                foreach (var d5 in dicTurretSpeed["Describe"])
+                foreach (var describe in dicTurretSpeed["Describe"])
                 {
-                    DicDescribe[GameTool.IntNum(d5.Key)] = d5.Value;
+                    DicDescribe[GameTool.IntNum(describe.Key)] = describe.Value;
                 }
             }
 
@@ -435,53 +435,53 @@ public class DataCtrl : Singleton<DataCtrl>{
             }
             if (item.Key == "LV")
             {
-                foreach (var Ceng in dicTurretDown["LV"])
+                foreach (var lv in dicTurretDown["LV"])
                 {
-                    DicLV[GameTool.IntNum(Ceng.Key)] = GameTool.IntNum(Ceng.Value);
+                    DicLV[GameTool.IntNum(lv.Key)] = GameTool.IntNum(lv.Value);
                 }
             }
 
             if (item.Key == "Attack")
             {
-                foreach (var Demol in dicTurretDown["Attack"])
+                foreach (var attack in dicTurretDown["Attack"])
                 {
-                    DicAttack[GameTool.IntNum(Demol.Key)] = GameTool.FloatNum(Demol.Value);
+                    DicAttack[GameTool.IntNum(attack.Key)] = GameTool.FloatNum(attack.Value);
                 }
             }
             if (item.Key == "AttackSpeed")
             {
-                foreach (var Sum in dicTurretDown["AttackSpeed"])
+                foreach (var attackSpeed in dicTurretDown["AttackSpeed"])
                 {
-                    DicAttackSpeed[GameTool.IntNum(Sum.Key)] = GameTool.FloatNum(Sum.Value);
+                    DicAttackSpeed[GameTool.IntNum(attackSpeed.Key)] = GameTool.FloatNum(attackSpeed.Value);
                 }
             }
             if (item.Key == "AttackRange")
             {
-                foreach (var d1 in dicTurretDown["AttackRange"])
+                foreach (var attackRange in dicTurretDown["AttackRange"])
                 {
-                    DicAttackRange[GameTool.IntNum(d1.Key)] = GameTool.FloatNum(d1.Value);
+                    DicAttackRange[GameTool.IntNum(attackRange.Key)] = GameTool.FloatNum(attackRange.Value);
                 }
             }
             if (item.Key == "Extra")
             {
-                foreach (var d2 in dicTurretDown["Extra"])
+                foreach (var extra in dicTurretDown["Extra"])
                 {
-                    DicExtra[GameTool.IntNum(d2.Key)] = GameTool.FloatNum(d2.Value);
+                    DicExtra[GameTool.IntNum(extra.Key)] = GameTool.FloatNum(extra.Value);
                 }
             }
            
             if (item.Key == "Gold")
             {
-                foreach (var d4 in dicTurretDown["Gold"])
+                foreach (var gold in dicTurretDown["Gold"])
                 {
-                    DicGold[GameTool.IntNum(d4.Key)] = GameTool.IntNum(d4.Value);
+                    DicGold[GameTool.IntNum(gold.Key)] = GameTool.IntNum(gold.Value);
                 }
             }
             if (item.Key == "Describe")
             {
-                foreach (var d5 in dicTurretDown["Describe"])
+                foreach (var describe in dicTurretDown["Describe"])
                 {
-                    DicDescribe[GameTool.IntNum(d5.Key)] = d5.Value;
+                    DicDescribe[GameTool.IntNum(describe.Key)] = describe.Value;
                 }
             }
 
@@ -529,53 +529,53 @@ public class DataCtrl : Singleton<DataCtrl>{
             }
             if (item.Key == "LV")
             {
-                foreach (var Ceng in dicTurret["LV"])
+                foreach (var lv in dicTurret["LV"])
                 {
-                    DicLV[GameTool.IntNum(Ceng.Key)] = GameTool.IntNum(Ceng.Value);
+                    DicLV[GameTool.IntNum(lv.Key)] = GameTool.IntNum(lv.Value);
                 }
             }
 
             if (item.Key == "Attack")
             {
-                foreach (var Demol in dicTurret["Attack"])
+                foreach (var attack in dicTurret["Attack"])
                 {
-                    DicAttack[GameTool.IntNum(Demol.Key)] = GameTool.FloatNum(Demol.Value);
+                    DicAttack[GameTool.IntNum(attack.Key)] = GameTool.FloatNum(attack.Value);
                 }
             }
             if (item.Key == "AttackSpeed")
             {
-                foreach (var Sum in dicTurret["AttackSpeed"])
+                foreach (var attackSpeed in dicTurret["AttackSpeed"])
                 {
-                    DicAttackSpeed[GameTool.IntNum(Sum.Key)] = GameTool.FloatNum(Sum.Value);
+                    DicAttackSpeed[GameTool.IntNum(attackSpeed.Key)] = GameTool.FloatNum(attackSpeed.Value);
                 }
             }
             if (item.Key == "AttackRange")
             {
-                foreach (var d1 in dicTurret["AttackRange"])
+                foreach (var attackRange in dicTurret["AttackRange"])
                 {
-                    DicAttackRange[GameTool.IntNum(d1.Key)] = GameTool.FloatNum(d1.Value);
+                    DicAttackRange[GameTool.IntNum(attackRange.Key)] = GameTool.FloatNum(attackRange.Value);
                 }
             }
             if (item.Key == "Extra")
             {
-                foreach (var d2 in dicTurret["Extra"])
+                foreach (var extra in dicTurret["Extra"])
                 {
-                    DicExtra[GameTool.IntNum(d2.Key)] = GameTool.FloatNum(d2.Value);
+                    DicExtra[GameTool.IntNum(extra.Key)] = GameTool.FloatNum(extra.Value);
                 }
             }
           
             if (item.Key == "Gold")
             {
-                foreach (var d4 in dicTurret["Gold"])
+                foreach (var gold in dicTurret["Gold"])
                 {
-                    DicGold[GameTool.IntNum(d4.Key)] = GameTool.IntNum(d4.Value);
+                    DicGold[GameTool.IntNum(gold.Key)] = GameTool.IntNum(gold.Value);
                 }
             }
             if (item.Key == "Describe")
             {
-                foreach (var d5 in dicTurret["Describe"])
+                foreach (var describe in dicTurret["Describe"])
                 {
-                    DicDescribe[GameTool.IntNum(d5.Key)] = d5.Value;
+                    DicDescribe[GameTool.IntNum(describe.Key)] = describe.Value;
                 }
             }
 
@@ -623,53 +623,53 @@ public class DataCtrl : Singleton<DataCtrl>{
             }
             if (item.Key == "LV")
             {
-                foreach (var Ceng in dicTower["LV"])
+                foreach (var lv in dicTower["LV"])
                 {
-                    DicLV[GameTool.IntNum(Ceng.Key)] = GameTool.IntNum(Ceng.Value);
+                    DicLV[GameTool.IntNum(lv.Key)] = GameTool.IntNum(lv.Value);
                 }
             }
 
             if (item.Key == "Attack")
             {
-                foreach (var Demol in dicTower["Attack"])
+                foreach (var attack in dicTower["Attack"])
                 {
-                    DicAttack[GameTool.IntNum(Demol.Key)] = GameTool.FloatNum(Demol.Value);
+                    DicAttack[GameTool.IntNum(attack.Key)] = GameTool.FloatNum(attack.Value);
                 }
             }
             if (item.Key == "AttackSpeed")
             {
-                foreach (var Sum in dicTower["AttackSpeed"])
+                foreach (var attackSpeed in dicTower["AttackSpeed"])
                 {
-                    DicAttackSpeed[GameTool.IntNum(Sum.Key)] = GameTool.FloatNum(Sum.Value);
+                    DicAttackSpeed[GameTool.IntNum(attackSpeed.Key)] = GameTool.FloatNum(attackSpeed.Value);
                 }
             }
             if (item.Key == "AttackRange")
             {
-                foreach (var d1 in dicTower["AttackRange"])
+                foreach (var attackRange in dicTower["AttackRange"])
                 {
-                    DicAttackRange[GameTool.IntNum(d1.Key)] = GameTool.FloatNum(d1.Value);
+                    DicAttackRange[GameTool.IntNum(attackRange.Key)] = GameTool.FloatNum(attackRange.Value);
                 }
             }
             if (item.Key == "Extra")
             {
-                foreach (var d2 in dicTower["Extra"])
+                foreach (var extra in dicTower["Extra"])
                 {
-                    DicExtra[GameTool.IntNum(d2.Key)] = GameTool.FloatNum(d2.Value);
+                    DicExtra[GameTool.IntNum(extra.Key)] = GameTool.FloatNum(extra.Value);
                 }
             }
            
             if (item.Key == "Gold")
             {
-                foreach (var d4 in dicTower["Gold"])
+                foreach (var gold in dicTower["Gold"])
                 {
-                    DGold[GameTool.IntNum(d4.Key)] = GameTool.IntNum(d4.Value);
+                    DGold[GameTool.IntNum(gold.Key)] = GameTool.IntNum(gold.Value);
                 }
             }
             if (item.Key == "Describe")
             {
-                foreach (var d5 in dicTower["Describe"])
+                foreach (var describe in dicTower["Describe"])
                 {
-                    DicDescribe[GameTool.IntNum(d5.Key)] = d5.Value;
+                    DicDescribe[GameTool.IntNum(describe.Key)] = describe.Value;
                 }
             }
 
@@ -726,101 +726,101 @@ public class DataCtrl : Singleton<DataCtrl>{
             // The header is matched as "Leve" exactly, so the CSV column must use that spelling.
             if (item.Key == "Leve")
             {
-                foreach (var Ceng in dicLevelData["Leve"])
+                foreach (var leve in dicLevelData["Leve"])
                 {
-                    DicLeve[GameTool.IntNum(Ceng.Key)] = Ceng.Value;
+                    DicLeve[GameTool.IntNum(leve.Key)] = leve.Value;
                 }
             }
 
             if (item.Key == "Sum")
             {
-                foreach (var Demol in dicLevelData["Sum"])
+                foreach (var sum in dicLevelData["Sum"])
                 {
-                    DicSum[GameTool.IntNum(Demol.Key)] = GameTool.IntNum(Demol.Value);
+                    DicSum[GameTool.IntNum(sum.Key)] = GameTool.IntNum(sum.Value);
                 }
             }
             if (item.Key == "D1")
             {
-                foreach (var Sum in dicLevelData["D1"])
+                foreach (var d1 in dicLevelData["D1"])
                 {
-                    DicD1[GameTool.IntNum(Sum.Key)] = Sum.Value;
+                    DicD1[GameTool.IntNum(d1.Key)] = d1.Value;
                 }
             }
             if (item.Key == "D2")
             {
-                foreach (var d1 in dicLevelData["D2"])
+                foreach (var d2 in dicLevelData["D2"])
                 {
-                    DicD2[GameTool.IntNum(d1.Key)] = d1.Value;
+                    DicD2[GameTool.IntNum(d2.Key)] = d2.Value;
                 }
             }
             if (item.Key == "D3")
             {
-                foreach (var d2 in dicLevelData["D3"])
+                foreach (var d3 in dicLevelData["D3"])
                 {
-                    DicD3[GameTool.IntNum(d2.Key)] = d2.Value;
+                    DicD3[GameTool.IntNum(d3.Key)] = d3.Value;
                 }
             }
             if (item.Key == "D4")
             {
-                foreach (var d3 in dicLevelData["D4"])
+                foreach (var d4 in dicLevelData["D4"])
                 {
-                    DicD4[GameTool.IntNum(d3.Key)] = d3.Value;
+                    DicD4[GameTool.IntNum(d4.Key)] = d4.Value;
                 }
             }
             if (item.Key == "D5")
             {
-                foreach (var d4 in dicLevelData["D5"])
+                foreach (var d5 in dicLevelData["D5"])
                 {
-                    DicD5[GameTool.IntNum(d4.Key)] = d4.Value;
+                    DicD5[GameTool.IntNum(d5.Key)] = d5.Value;
                 }
             }
             if (item.Key == "D6")
             {
-                foreach (var d5 in dicLevelData["D6"])
+                foreach (var d6 in dicLevelData["D6"])
                 {
-                    DicD6[GameTool.IntNum(d5.Key)] = d5.Value;
+                    DicD6[GameTool.IntNum(d6.Key)] = d6.Value;
                 }
             }
             if (item.Key == "D7")
             {
-                foreach (var d6 in dicLevelData["D7"])
+                foreach (var d7 in dicLevelData["D7"])
                 {
-                    DicD7[GameTool.IntNum(d6.Key)] = d6.Value;
+                    DicD7[GameTool.IntNum(d7.Key)] = d7.Value;
                 }
             }
             if (item.Key == "D8")
             {
-                foreach (var d7 in dicLevelData["D8"])
+                foreach (var d8 in dicLevelData["D8"])
                 {
-                    DicD8[GameTool.IntNum(d7.Key)] = d7.Value;
+                    DicD8[GameTool.IntNum(d8.Key)] = d8.Value;
                 }
             }
             if (item.Key == "D9")
             {
-                foreach (var d8 in dicLevelData["D9"])
+                foreach (var d9 in dicLevelData["D9"])
                 {
-                    DicD9[GameTool.IntNum(d8.Key)] = d8.Value;
+                    DicD9[GameTool.IntNum(d9.Key)] = d9.Value;
                 }
             }
             if (item.Key == "D10")
             {
-                foreach (var d9 in dicLevelData["D10"])
+                foreach (var d10 in dicLevelData["D10"])
                 {
-                    DicD10[GameTool.IntNum(d9.Key)] = d9.Value;
+                    DicD10[GameTool.IntNum(d10.Key)] = d10.Value;
                 }
             }
             if (item.Key == "Property")
             {
-                foreach (var d10 in dicLevelData["Property"])
+                foreach (var property in dicLevelData["Property"])
                 {
-                    DicProperty[GameTool.IntNum(d10.Key)] = GameTool.FloatNum(d10.Value);
+                    DicProperty[GameTool.IntNum(property.Key)] = GameTool.FloatNum(property.Value);
                 }
             }
             if (item.Key == "Gold")
             {
-                foreach (var d21 in dicLevelData["Gold"])
+                foreach (var gold in dicLevelData["Gold"])
                 {
-                    DGold[GameTool.IntNum(d21.Key)] = GameTool.IntNum(d21.Value);
+                    DGold[GameTool.IntNum(gold.Key)] = GameTool.IntNum(gold.Value);
                 }
             }
 
