@@ -676,16 +676,16 @@ public class DataCtrl : Singleton<DataCtrl>{
         }
         foreach (int id in listIndex)
         {
-            TowerCsv dataCado = new TowerCsv();
-            dataCado.ID = id;
-            dataCado.LV = DicLV[id];
-            dataCado.Attack = DicAttack[id];
-            dataCado.AttackSpeed = DicAttackSpeed[id];
-            dataCado.AttackRange = DicAttackRange[id];
-            dataCado.Extra = DicExtra[id];
-            dataCado.Gold = DGold[id];
-            dataCado.Describe = DicDescribe[id];
-            dicTowerCsvData[dataCado.ID] = dataCado;
+            TowerCsv data = new TowerCsv();
+            data.ID = id;
+            data.LV = DicLV[id];
+            data.Attack = DicAttack[id];
+            data.AttackSpeed = DicAttackSpeed[id];
+            data.AttackRange = DicAttackRange[id];
+            data.Extra = DicExtra[id];
+            data.Gold = DGold[id];
+            data.Describe = DicDescribe[id];
+            dicTowerCsvData[data.ID] = data;
         }
 
     }
