@@ -964,53 +964,43 @@ public class DataCtrl : Singleton<DataCtrl>{
             // empty.
             if (d == 1 && item.Value.ID == leveId && !item.Value.D1.Contains("null"))
             {
-                string[] date = item.Value.D1.Split(';');
-                return date;
+                return item.Value.D1.Split(';');
             }
             else if (d == 2 && item.Value.ID == leveId && !item.Value.D2.Contains("null"))
             {
-                string[] date = item.Value.D2.Split(';');
-                return date;
+                return item.Value.D2.Split(';');
             }
             else if (d == 3 && item.Value.ID == leveId && !item.Value.D3.Contains("null"))
             {
-                string[] date = item.Value.D3.Split(';');
-                return date;
+                return item.Value.D3.Split(';');
             }
             else if (d == 4 && item.Value.ID == leveId && !item.Value.D4.Contains("null"))
             {
-                string[] date = item.Value.D4.Split(';');
-                return date;
+                return item.Value.D4.Split(';');
             }
             else if (d == 5 && item.Value.ID == leveId && !item.Value.D5.Contains("null"))
             {
-                string[] date = item.Value.D5.Split(';');
-                return date;
+                return item.Value.D5.Split(';');
             }
             else if (d == 6 && item.Value.ID == leveId && !item.Value.D6.Contains("null"))
             {
-                string[] date = item.Value.D6.Split(';');
-                return date;
+                return item.Value.D6.Split(';');
             }
             else if (d == 7 && item.Value.ID == leveId && !item.Value.D7.Contains("null"))
             {
-                string[] date = item.Value.D7.Split(';');
-                return date;
+                return item.Value.D7.Split(';');
             }
             else if (d == 8 && item.Value.ID == leveId && !item.Value.D8.Contains("null"))
             {
-                string[] date = item.Value.D8.Split(';');
-                return date;
+                return item.Value.D8.Split(';');
             }
             else if (d == 9 && item.Value.ID == leveId && !item.Value.D9.Contains("null"))
             {
-                string[] date = item.Value.D9.Split(';');
-                return date;
+                return item.Value.D9.Split(';');
             }
             else if (d == 10 && item.Value.ID == leveId && !item.Value.D10.Contains("null"))
             {
-                string[] date = item.Value.D10.Split(';');
-                return date;
+                return item.Value.D10.Split(';');
             }
         }
         return null;
@@ -1028,8 +1018,7 @@ public class DataCtrl : Singleton<DataCtrl>{
         {
             foreach (string item in date1)
             {
-                string[] date = item.Split('|');
-                return date;
+                return item.Split('|');
             }
         }
 
