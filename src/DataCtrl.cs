@@ -1013,10 +1013,10 @@ public class DataCtrl : Singleton<DataCtrl>{
     /// </summary>
     public string[] LoadLeveDNum(int leveId, int d)
     {
-        string[] date1 = LoadLeveD(leveId, d);
-        if (date1 != null)
+        string[] entries = LoadLeveD(leveId, d);
+        if (entries != null)
         {
-            foreach (string item in date1)
+            foreach (string item in entries)
             {
                 return item.Split('|');
             }
