@@ -1039,7 +1039,7 @@ public class DataCtrl : Singleton<DataCtrl>{
     /// <summary>
     /// 获取信息数量，在配置文件数量只需要为ID字段有填写
     /// </summary>
-    public int GetInfotCount(Dictionary<string, Dictionary<string, string>> theDic)
+    public int GetInfoCount(Dictionary<string, Dictionary<string, string>> theDic)
     {
         // Returns the row count of whichever column the dictionary enumerates first; 0 for an
         // empty table. The result is only correct if that column has a cell in every row.

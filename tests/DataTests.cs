@@ -15,7 +15,7 @@ public class DataTests
         Assert.Equal(30, data.LoadThunderboltID(30).LV);
         Assert.Equal(30, data.LoadBounceID(30).LV);
         Assert.Equal("Boos", data.LoadLeveID(246).Leve);
-        Assert.Equal(300, data.GetInfotCount(data.dicLevelData));
+        Assert.Equal(300, data.GetInfoCount(data.dicLevelData));
         Assert.True(data.LoadTowerID(31).Gold > data.LoadTowerID(30).Gold);
     }
 
