@@ -1030,7 +1030,7 @@ public class DataCtrl : Singleton<DataCtrl>{
     /// </summary>
     /// <param name="keyWord">关键字</param>
     /// <param name="id">ID</param>
-    public string ReadDate(string keyWord, int id,Dictionary<string, Dictionary<string, string>> theDic)
+    public string ReadData(string keyWord, int id,Dictionary<string, Dictionary<string, string>> theDic)
     {
         // Reads one raw cell by column name and row key; throws if either is missing. The row key
         // is the ID in its default ToString form, so it must match the CSV key text exactly.

@@ -33,10 +33,10 @@ public class DataTests
         Assert.Equal(new[] { "C", "2" }, data.LoadLeveDNum(241, 1)); // first entry only
         Assert.Equal(new[] { "J", "1" }, data.LoadLeveDNum(240, 1));
         Assert.Null(data.LoadLeveDNum(240, 2));
-        Assert.Equal("第241关", data.ReadDate("Leve", 241, data.dicLevelData));
-        Assert.Equal("6", data.ReadDate("Sum", 241, data.dicLevelData));
-        Assert.Equal(data.LoadTowerID(30).Gold.ToString(), data.ReadDate("Gold", 30, data.dicTower));
-        Assert.Throws<System.Collections.Generic.KeyNotFoundException>(() => data.ReadDate("Leve", 999, data.dicLevelData));
+        Assert.Equal("第241关", data.ReadData("Leve", 241, data.dicLevelData));
+        Assert.Equal("6", data.ReadData("Sum", 241, data.dicLevelData));
+        Assert.Equal(data.LoadTowerID(30).Gold.ToString(), data.ReadData("Gold", 30, data.dicTower));
+        Assert.Throws<System.Collections.Generic.KeyNotFoundException>(() => data.ReadData("Leve", 999, data.dicLevelData));
         // GameTool's parsers, which every table's numeric cells go through
         Assert.Equal(44, GameTool.IntNum("44"));
         Assert.Equal(102f, GameTool.FloatNum("102"));
