@@ -877,11 +877,11 @@ public class DataCtrl : Singleton<DataCtrl>{
     /// <summary>
     /// Returns null for an unknown ID; callers must check before using the result.
     /// </summary>
-    public TowerCsv LoadTowerID(int leveId)
+    public TowerCsv LoadTowerID(int id)
     {
         foreach (KeyValuePair<int, TowerCsv> item in dicTowerCsvData)
         {
-            if (item.Value.ID == leveId)
+            if (item.Value.ID == id)
             {
                 return item.Value;
             }
@@ -889,11 +889,11 @@ public class DataCtrl : Singleton<DataCtrl>{
 
         return null;
     }
-    public TurretCsv LoadTTurretID(int leveId)
+    public TurretCsv LoadTTurretID(int id)
     {
         foreach (KeyValuePair<int, TurretCsv> item in dicTurretsvData)
         {
-            if (item.Value.ID == leveId)
+            if (item.Value.ID == id)
             {
                 return item.Value;
             }
@@ -901,11 +901,11 @@ public class DataCtrl : Singleton<DataCtrl>{
 
         return null;
     }
-    public TurretDownCsv LoadTTurretDownID(int leveId)
+    public TurretDownCsv LoadTTurretDownID(int id)
     {
         foreach (KeyValuePair<int, TurretDownCsv> item in dicTurretDownData)
         {
-            if (item.Value.ID == leveId)
+            if (item.Value.ID == id)
             {
                 return item.Value;
             }
@@ -913,11 +913,11 @@ public class DataCtrl : Singleton<DataCtrl>{
 
         return null;
     }
-    public TurretSpeedCsv LoadTTurretSpeedID(int leveId)
+    public TurretSpeedCsv LoadTTurretSpeedID(int id)
     {
         foreach (KeyValuePair<int, TurretSpeedCsv> item in dicTurretSpeedData)
         {
-            if (item.Value.ID == leveId)
+            if (item.Value.ID == id)
             {
                 return item.Value;
             }
@@ -925,11 +925,11 @@ public class DataCtrl : Singleton<DataCtrl>{
 
         return null;
     }
-    public ThunderboltCsv LoadThunderboltID(int leveId)
+    public ThunderboltCsv LoadThunderboltID(int id)
     {
         foreach (KeyValuePair<int, ThunderboltCsv> item in dicThunderboltData)
         {
-            if (item.Value.ID == leveId)
+            if (item.Value.ID == id)
             {
                 return item.Value;
             }
@@ -937,11 +937,11 @@ public class DataCtrl : Singleton<DataCtrl>{
 
         return null;
     }
-    public BounceCsv LoadBounceID(int leveId)
+    public BounceCsv LoadBounceID(int id)
     {
         foreach (KeyValuePair<int, BounceCsv> item in dicBounceData)
         {
-            if (item.Value.ID == leveId)
+            if (item.Value.ID == id)
             {
                 return item.Value;
             }
