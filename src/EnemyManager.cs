@@ -15,7 +15,7 @@ public class EnemyManager : MonoBehaviour
     public GameObject[] GameArr = new GameObject[10];
     //BOOS场景地精
     public GameObject[] GameBoosArr = new GameObject[10];
-    private GameObject Ememy;
+    private GameObject enemyPrefab;
     [Header("调用间隔")]
     public float attackRateTime = 1;
     //是否可以调用
@@ -287,28 +287,28 @@ public class EnemyManager : MonoBehaviour
     }
     public void CreateEmemyType(int type)
     {
-        Ememy = GameArr[type];
+        enemyPrefab = GameArr[type];
         // Spawned as children of the manager so childCount tells when a level has been cleared.
-        GameObject go1 = Instantiate(Ememy, new Vector3(RangeX2(), 0, -20), Quaternion.identity, transform);
+        GameObject go1 = Instantiate(enemyPrefab, new Vector3(RangeX2(), 0, -20), Quaternion.identity, transform);
         go1.BroadcastMessage("SetProperty", (int)Property);
-        GameObject go2 = Instantiate(Ememy, new Vector3(RangeX2(), 0, 20), Quaternion.identity, transform);
+        GameObject go2 = Instantiate(enemyPrefab, new Vector3(RangeX2(), 0, 20), Quaternion.identity, transform);
         go2.BroadcastMessage("SetProperty", (int)Property);
-        GameObject go3 = Instantiate(Ememy, new Vector3(18, 0, RangeZ2()), Quaternion.identity, transform);
+        GameObject go3 = Instantiate(enemyPrefab, new Vector3(18, 0, RangeZ2()), Quaternion.identity, transform);
         go3.BroadcastMessage("SetProperty", (int)Property);
-        GameObject go4 = Instantiate(Ememy, new Vector3(-18, 0, RangeZ2()), Quaternion.identity, transform);
+        GameObject go4 = Instantiate(enemyPrefab, new Vector3(-18, 0, RangeZ2()), Quaternion.identity, transform);
         go4.BroadcastMessage("SetProperty", (int)Property);
     }
 
     public void BoosCreateEmemyType(int type)
     {
-        Ememy = GameBoosArr[type];
-        GameObject go1 = Instantiate(Ememy, new Vector3(RangeX2(), 0, -20), Quaternion.identity, transform);
+        enemyPrefab = GameBoosArr[type];
+        GameObject go1 = Instantiate(enemyPrefab, new Vector3(RangeX2(), 0, -20), Quaternion.identity, transform);
         go1.BroadcastMessage("SetProperty", (int)Property);
-        GameObject go2 = Instantiate(Ememy, new Vector3(RangeX2(), 0, 20), Quaternion.identity, transform);
+        GameObject go2 = Instantiate(enemyPrefab, new Vector3(RangeX2(), 0, 20), Quaternion.identity, transform);
         go2.BroadcastMessage("SetProperty", (int)Property);
-        GameObject go3 = Instantiate(Ememy, new Vector3(18, 0, RangeZ2()), Quaternion.identity, transform);
+        GameObject go3 = Instantiate(enemyPrefab, new Vector3(18, 0, RangeZ2()), Quaternion.identity, transform);
         go3.BroadcastMessage("SetProperty", (int)Property);
-        GameObject go4 = Instantiate(Ememy, new Vector3(-18, 0, RangeZ2()), Quaternion.identity, transform);
+        GameObject go4 = Instantiate(enemyPrefab, new Vector3(-18, 0, RangeZ2()), Quaternion.identity, transform);
         go4.BroadcastMessage("SetProperty", (int)Property);
     }
     public void CreateEmemy()
@@ -316,23 +316,23 @@ public class EnemyManager : MonoBehaviour
         // Only prefabs 0 to 3 are chosen; Posen 5 means no enemy spawns, so about a fifth of calls
         // produce none.
         int Aran = UnityEngine.Random.Range(0, 4);
-        Ememy = GameArr[Aran];
+        enemyPrefab = GameArr[Aran];
         int Posen = UnityEngine.Random.Range(1, 6);
         if (Posen == 1)
         {
-            Instantiate(Ememy, new Vector3(RangeX2(), 0, -10), Quaternion.identity);
+            Instantiate(enemyPrefab, new Vector3(RangeX2(), 0, -10), Quaternion.identity);
         }
         else if (Posen == 2)
         {
-            Instantiate(Ememy, new Vector3(RangeX2(), 0, 20), Quaternion.identity);
+            Instantiate(enemyPrefab, new Vector3(RangeX2(), 0, 20), Quaternion.identity);
         }
         else if (Posen == 3)
         {
-            Instantiate(Ememy, new Vector3(18, 0, RangeZ2()), Quaternion.identity);
+            Instantiate(enemyPrefab, new Vector3(18, 0, RangeZ2()), Quaternion.identity);
         }
         else if (Posen == 4)
         {
-            Instantiate(Ememy, new Vector3(-18, 0, RangeZ2()), Quaternion.identity);
+            Instantiate(enemyPrefab, new Vector3(-18, 0, RangeZ2()), Quaternion.identity);
         }
     }
     private float RangeX()
