@@ -28,7 +28,7 @@ public class EnemyManager : MonoBehaviour
 
     private float Property;
     private int i = 0;
-    private bool bol = true;
+    private bool sendingWaves = true;
     //解析敌人列表
     public List<EnemyParse> EP = new List<EnemyParse>();
 
@@ -72,14 +72,14 @@ public class EnemyManager : MonoBehaviour
                 if (i == LeveD)
                 {
                     useLaser = true;
-                    bol = false;
+                    sendingWaves = false;
                 }
 
             }
         }
         // The next level starts only after the last wave is sent and all spawned enemies, which
         // are children of this object, are gone.
-        if (i == LeveD && transform.childCount == 0 && !bol)
+        if (i == LeveD && transform.childCount == 0 && !sendingWaves)
         {
             LeveNum++;
             LevelDataCsv DataManage = DataCtrl.Instance.LoadLeveID(LeveNum);
@@ -102,7 +102,7 @@ public class EnemyManager : MonoBehaviour
                 EnemyText.transform.GetChild(0).gameObject.SetActive(false);
             }
             i = 0;
-            bol = true;
+            sendingWaves = true;
             useLaser = false;
 
 
