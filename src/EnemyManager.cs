@@ -313,24 +313,24 @@ public class EnemyManager : MonoBehaviour
     }
     public void CreateEmemy()
     {
-        // Only prefabs 0 to 3 are chosen; Posen 5 means no enemy spawns, so about a fifth of calls
+        // Only prefabs 0 to 3 are chosen; side 5 means no enemy spawns, so about a fifth of calls
         // produce none.
-        int Aran = UnityEngine.Random.Range(0, 4);
-        enemyPrefab = GameArr[Aran];
-        int Posen = UnityEngine.Random.Range(1, 6);
-        if (Posen == 1)
+        int prefabIndex = UnityEngine.Random.Range(0, 4);
+        enemyPrefab = GameArr[prefabIndex];
+        int side = UnityEngine.Random.Range(1, 6);
+        if (side == 1)
         {
             Instantiate(enemyPrefab, new Vector3(RangeX2(), 0, -10), Quaternion.identity);
         }
-        else if (Posen == 2)
+        else if (side == 2)
         {
             Instantiate(enemyPrefab, new Vector3(RangeX2(), 0, 20), Quaternion.identity);
         }
-        else if (Posen == 3)
+        else if (side == 3)
         {
             Instantiate(enemyPrefab, new Vector3(18, 0, RangeZ2()), Quaternion.identity);
         }
-        else if (Posen == 4)
+        else if (side == 4)
         {
             Instantiate(enemyPrefab, new Vector3(-18, 0, RangeZ2()), Quaternion.identity);
         }
