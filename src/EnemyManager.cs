@@ -269,11 +269,11 @@ public class EnemyManager : MonoBehaviour
         for (int i = 0; i < Edata.Length; i++)
         {
             // Each entry reads Type|Num, for example B|3; a malformed count makes int.Parse throw.
-            string[] demenyArray2 = Edata[i].Split('|');
-            EnemyParse EP2 = new EnemyParse();
-            EP2.Type = demenyArray2[0];
-            EP2.Num = int.Parse(demenyArray2[1]);
-            EP.Add(EP2);   //从后面添加
+            string[] parts = Edata[i].Split('|');
+            EnemyParse entry = new EnemyParse();
+            entry.Type = parts[0];
+            entry.Num = int.Parse(parts[1]);
+            EP.Add(entry);   //从后面添加
         }
     }
 
