@@ -161,7 +161,7 @@ public class EnemyManager : MonoBehaviour
     /// </summary>
     /// <param name="type"></param>
     /// <param name="Num"></param>
-    public void DreateEnemyType(string type, int Num, int isBoos)
+    public void DreateEnemyType(string type, int Num, int level)
     {
         switch (type)
         {
@@ -237,7 +237,7 @@ public class EnemyManager : MonoBehaviour
         }
         // Levels that are multiples of 6 take prefabs from the boss array, which matches the boss
         // levels saved above.
-        if (isBoos % 6 == 0)
+        if (level % 6 == 0)
         {
             for (int i = 0; i < Num; i++)
             {
