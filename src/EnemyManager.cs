@@ -82,11 +82,11 @@ public class EnemyManager : MonoBehaviour
         if (i == LeveD && transform.childCount == 0 && !sendingWaves)
         {
             LeveNum++;
-            LevelDataCsv DataManage = DataCtrl.Instance.LoadLeveID(LeveNum);
-            LeveD = DataManage.Sum;
-            Property = DataManage.Property;
-            Coin = DataManage.Gold;
-            EnemyText.text = DataManage.Leve;
+            LevelDataCsv levelData = DataCtrl.Instance.LoadLeveID(LeveNum);
+            LeveD = levelData.Sum;
+            Property = levelData.Property;
+            Coin = levelData.Gold;
+            EnemyText.text = levelData.Leve;
             // Boss levels hide the text label and show the child image and the boss animation
             // instead.
             if (EnemyText.text == "Boos")
@@ -98,7 +98,7 @@ public class EnemyManager : MonoBehaviour
             else
             {
                 EnemyText.GetComponent<Text>().enabled = true;
-                EnemyText.text = DataManage.Leve;
+                EnemyText.text = levelData.Leve;
                 EnemyText.transform.GetChild(0).gameObject.SetActive(false);
             }
             i = 0;
@@ -149,11 +149,11 @@ public class EnemyManager : MonoBehaviour
         {
             print(LeveNum);
         }
-        LevelDataCsv DataManage = DataCtrl.Instance.LoadLeveID(LeveNum);
-        LeveD = DataManage.Sum;
-        Property = DataManage.Property;
-        Coin = DataManage.Gold;
-        EnemyText.text = DataManage.Leve;
+        LevelDataCsv levelData = DataCtrl.Instance.LoadLeveID(LeveNum);
+        LeveD = levelData.Sum;
+        Property = levelData.Property;
+        Coin = levelData.Gold;
+        EnemyText.text = levelData.Leve;
         i = 0;
     }
     /// <summary>
