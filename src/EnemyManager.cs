@@ -107,10 +107,9 @@ public class EnemyManager : MonoBehaviour
 
 
             //每6关保存一次
-            int num = LeveNum;
             // Saves on levels 1, 7, 13 and so on, so after a restart play resumes at the last such
             // level.
-            if ((num - 1) % 6 == 0)
+            if ((LeveNum - 1) % 6 == 0)
             {
                 PlayerPrefs.SetInt("Leve", LeveNum);
             }
@@ -135,9 +134,7 @@ public class EnemyManager : MonoBehaviour
             {
                 print("敌人==数量" + t.Num);
             }
-            string WType = t.Type;
-            int WNumber = t.Num;
-            DreateEnemyType(WType, WNumber, leve);
+            DreateEnemyType(t.Type, t.Num, leve);
         }
 
     }
@@ -349,13 +346,11 @@ public class EnemyManager : MonoBehaviour
     private int RangeX2()
     {
         //出生位置(工作中有调整需求)
-        int posX = UnityEngine.Random.Range(-20, 20);
-        return posX;
+        return UnityEngine.Random.Range(-20, 20);
     }
     private int RangeZ2()
     {
-        int posX = UnityEngine.Random.Range(-7, 20);
-        return posX;
+        return UnityEngine.Random.Range(-7, 20);
     }
 
     private float RangeZ()
