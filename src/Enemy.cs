@@ -202,7 +202,7 @@ public class Enemy : MonoBehaviour
         // UpdateAnim.
         if (EnemybulletPrefab != null && target != null)
         {
-            GameObject bullObj = (GameObject)Instantiate(EnemybulletPrefab, firePosition.position, firePosition.rotation);
+            GameObject bullObj = Instantiate(EnemybulletPrefab, firePosition.position, firePosition.rotation);
             bullObj.BroadcastMessage("SetTarget", target.gameObject);
             bullObj.BroadcastMessage("SetHarm", Harm);
         }
@@ -303,10 +303,10 @@ public class Enemy : MonoBehaviour
     {
         // Value 1 to 100; Energyprobability is the drop chance in percent.
         int ran = UnityEngine.Random.Range(1, 101);
-        GameObject exp = (GameObject)Instantiate(explosionEffect, new Vector3(transform.position.x + 0.5f, transform.position.y, transform.position.z), transform.rotation);
+        GameObject exp = Instantiate(explosionEffect, new Vector3(transform.position.x + 0.5f, transform.position.y, transform.position.z), transform.rotation);
         if (ran <= Energyprobability)
         {
-            GameObject energy = (GameObject)Instantiate(explosionenergy, transform.position, transform.rotation);
+            GameObject energy = Instantiate(explosionenergy, transform.position, transform.rotation);
         }
         
         Destroy(gameObject);

@@ -129,7 +129,7 @@ public class Enemy9 : MonoBehaviour
     {
         if (EnemybulletPrefab != null && target != null)
         {
-            GameObject bulletObj = Instantiate(EnemybulletPrefab, firePosition.position, firePosition.rotation) as GameObject;
+            GameObject bulletObj = Instantiate(EnemybulletPrefab, firePosition.position, firePosition.rotation);
             // BroadcastMessage needs a receiver, so the bullet prefab must have a SetTarget and a
             // SetHarm method somewhere in its hierarchy.
             bulletObj.BroadcastMessage("SetTarget", target.gameObject);
