@@ -130,15 +130,15 @@ public class Enemy : MonoBehaviour
         {
             // 20 percent chance per attack to use a skill; either branch falls back to the other
             // skill when its own is missing.
-            int ran = UnityEngine.Random.Range(1, 101);
-            if (ran <= 20)
+            int skillRoll = UnityEngine.Random.Range(1, 101);
+            if (skillRoll <= 20)
             {
                 if (GameManager._Instance.DebugSwitch)
                 {
                     print("可以放技能");
                 }
-                int ran2 = UnityEngine.Random.Range(1, 3);
-                if (ran2==2)
+                int skillChoice = UnityEngine.Random.Range(1, 3);
+                if (skillChoice==2)
                 {
                     if (GameManager._Instance.DebugSwitch)
                     {
@@ -302,9 +302,9 @@ public class Enemy : MonoBehaviour
     private void Die()
     {
         // Value 1 to 100; Energyprobability is the drop chance in percent.
-        int ran = UnityEngine.Random.Range(1, 101);
+        int dropRoll = UnityEngine.Random.Range(1, 101);
         GameObject exp = Instantiate(explosionEffect, new Vector3(transform.position.x + 0.5f, transform.position.y, transform.position.z), transform.rotation);
-        if (ran <= Energyprobability)
+        if (dropRoll <= Energyprobability)
         {
             GameObject energy = Instantiate(explosionenergy, transform.position, transform.rotation);
         }

@@ -224,9 +224,9 @@ public class Enemy10 : MonoBehaviour
     private void Die()
     {
         // Value 1 to 100; Energyprobability is the drop chance in percent.
-        int ran = UnityEngine.Random.Range(1, 101);
+        int dropRoll = UnityEngine.Random.Range(1, 101);
         GameObject exp = Instantiate(explosionEffect, new Vector3(transform.position.x + 0.5f, transform.position.y, transform.position.z), transform.rotation);
-        if (ran <= Energyprobability)
+        if (dropRoll <= Energyprobability)
         {
             GameObject energy = Instantiate(explosionenergy, transform.position, transform.rotation);
         }

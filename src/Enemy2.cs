@@ -170,10 +170,10 @@ public class Enemy2 : MonoBehaviour
         if (IsSkill2)
         {
             //概率判定兽人
-            int ss = Random.Range(1, 101);
-            // Random.Range with ints excludes the upper bound, so ss is 1..100 and the roar fires
+            int skillRoll = Random.Range(1, 101);
+            // Random.Range with ints excludes the upper bound, so skillRoll is 1..100 and the roar fires
             // with 10% chance per attack tick.
-            if (ss <= 10)
+            if (skillRoll <= 10)
             {
                 if (GameManager._Instance.DebugSwitch)
                 {
@@ -306,15 +306,15 @@ public class Enemy2 : MonoBehaviour
     private void Die()
     {
         //概率掉落能量
-        int ss = Random.Range(1, 101);
+        int dropRoll = Random.Range(1, 101);
         // Random roll happens before spawning; Energyprobability is a percent, e.g. 25 drops
-        // energy when ss is 1..25.
+        // energy when dropRoll is 1..25.
         GameObject fx = Instantiate(
             explosionEffect,
            new Vector3(transform.position.x+0.5f, transform.position.y, transform.position.z),
             transform.rotation
             );
-        if (ss<=Energyprobability)
+        if (dropRoll<=Energyprobability)
         {
             GameObject fxenergy = Instantiate(explosionenergy, transform.position, transform.rotation);
         }

@@ -253,13 +253,13 @@ public class Enemy3 : MonoBehaviour
     private void Die()
     {
         // Roll is 1..100; Energyprobability is the drop chance in percent.
-        int ss = Random.Range(1, 101);
+        int dropRoll = Random.Range(1, 101);
         GameObject fx = Instantiate(
             explosionEffect,
            new Vector3(transform.position.x+0.5f, transform.position.y, transform.position.z),
             transform.rotation
             );
-        if (ss <= Energyprobability)
+        if (dropRoll <= Energyprobability)
         {
             GameObject fxenergy = Instantiate(explosionenergy, transform.position, transform.rotation);
         }

@@ -166,11 +166,11 @@ public class Enemy4 : MonoBehaviour
         //是否拥有1技能射线
         if (IsSkill1)
         {
-            // Random.Range on ints excludes the upper bound, so Val is 1 to 100 and Val <= 20 is a
+            // Random.Range on ints excludes the upper bound, so skillRoll is 1 to 100 and skillRoll <= 20 is a
             // 20% chance.
-            int Val = Random.Range(1, 101);
+            int skillRoll = Random.Range(1, 101);
             
-            if (Val <= 20)
+            if (skillRoll <= 20)
             {
                 if (GameManager._Instance.DebugSwitch)
                 {
@@ -313,9 +313,9 @@ public class Enemy4 : MonoBehaviour
     {
         // Energyprobability is a percent. 0 never drops energy, and 100 always does. The coin is
         // spawned 0.5 units along x.
-        int Val = Random.Range(1, 101);
+        int dropRoll = Random.Range(1, 101);
         GameObject EffectObj = GameObject.Instantiate(explosionEffect, new Vector3((this.transform.position.x + 0.5f), this.transform.position.y, transform.position.z), transform.rotation);
-        if (Val <= Energyprobability)
+        if (dropRoll <= Energyprobability)
         {
             GameObject EnergyObj = GameObject.Instantiate(explosionenergy, transform.position, transform.rotation);
         }

@@ -177,10 +177,10 @@ public class Enemy5 : MonoBehaviour
         //是否拥有1技能喷火
         if (IsSkill1)
         {
-            // Val is 1 to 100. Val <= 20 plays Attack1, and otherwise Skill1 plays.
-            int Val = Random.Range(1, 101);
+            // skillRoll is 1 to 100. skillRoll <= 20 plays Attack1, and otherwise Skill1 plays.
+            int skillRoll = Random.Range(1, 101);
 
-            if (Val <= 20)
+            if (skillRoll <= 20)
             {
                 if (GameManager._Instance.DebugSwitch)
                 {
@@ -318,9 +318,9 @@ public class Enemy5 : MonoBehaviour
     {
         // Energyprobability is a percent chance of an energy drop. The coin is offset 0.5 units
         // along x.
-        int Val = Random.Range(1, 101);
+        int dropRoll = Random.Range(1, 101);
         GameObject EffectObj = GameObject.Instantiate(explosionEffect, new Vector3((this.transform.position.x + 0.5f), this.transform.position.y, transform.position.z), transform.rotation);
-        if (Val <= Energyprobability)
+        if (dropRoll <= Energyprobability)
         {
             GameObject EnergyObj = GameObject.Instantiate(explosionenergy, transform.position, transform.rotation);
         }

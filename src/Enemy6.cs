@@ -150,8 +150,8 @@ public class Enemy6 : MonoBehaviour
         {
             // Random.Range with ints excludes the upper bound, giving 1..100; values 1..20 pick
             // the skill, a 20% chance.
-            int ID = Random.Range(1, 101);
-            if (ID <= 20)
+            int skillRoll = Random.Range(1, 101);
+            if (skillRoll <= 20)
             {
                 if (GameManager._Instance.DebugSwitch)
                 {
@@ -288,10 +288,10 @@ public class Enemy6 : MonoBehaviour
 
         // Rolled once per death; values 1..Energyprobability drop the magic pickup, so 0 never
         // drops it and 100 always does.
-        int id = Random.Range(1, 101);
+        int dropRoll = Random.Range(1, 101);
         //金币
         GameObject exp = Instantiate(explosionEffect, new Vector3(transform.position.x + 0.5f, transform.position.y, transform.position.z), transform.rotation);
-        if (id <= Energyprobability)
+        if (dropRoll <= Energyprobability)
         {
             //生成粒子
             GameObject ex = Instantiate(explosionenergy, transform.position, transform.rotation);

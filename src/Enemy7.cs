@@ -254,13 +254,13 @@ public class Enemy7 : MonoBehaviour
     {
 
         // Range 1..100; values 1..Energyprobability drop the pickup.
-        int id = Random.Range(1, 101);
+        int dropRoll = Random.Range(1, 101);
 
         //金币
         GameObject exp = Instantiate(explosionEffect, new Vector3(transform.position.x + 0.5f, transform.position.y, transform.position.z), transform.rotation);
 
 
-        if (id <= Energyprobability)
+        if (dropRoll <= Energyprobability)
         {
             //生成粒子
             GameObject ex = Instantiate(explosionenergy, transform.position, transform.rotation);

@@ -246,7 +246,7 @@ public class Enemy8 : MonoBehaviour
     {
         // Range 1..100; values 1..Energyprobability also drop the pickup, whichever coin branch
         // runs.
-        int id = Random.Range(1, 101);
+        int dropRoll = Random.Range(1, 101);
         if (IsSkill1)
         {
             //死亡动画产生高概率价值的金币
@@ -259,7 +259,7 @@ public class Enemy8 : MonoBehaviour
             GameObject exp = Instantiate(explosionEffect, new Vector3(transform.position.x + 0.5f, transform.position.y, transform.position.z), transform.rotation);
 
         }
-        if (id <= Energyprobability)
+        if (dropRoll <= Energyprobability)
         {
             //生成粒子
             GameObject ex = Instantiate(explosionenergy, transform.position, transform.rotation);

@@ -226,11 +226,11 @@ public class Enemy9 : MonoBehaviour
     {
         // Rolls 1 to 100, so an Energyprobability of 30 gives a 30% drop chance and 0 means no
         // drops.
-        int value = Random.Range(1, 101);
+        int dropRoll = Random.Range(1, 101);
 
         var expore = Instantiate(explosionEffect, new Vector3(this.transform.position.x + 0.5f, this.transform.position.y, this.transform.position.z), this.transform.rotation);
         //魔法掉落特效
-        if (value <= Energyprobability)
+        if (dropRoll <= Energyprobability)
         {
             GameObject expore1 = Instantiate(explosionenergy, this.transform.position, this.transform.rotation);
         }
