@@ -153,8 +153,8 @@ public class Enemy10 : MonoBehaviour
 
                 transform.GetChild(0).rotation = Camera.main.transform.rotation;
 
-                Vector3 targets = target.transform.position;
-                transform.LookAt(new Vector3(targets.x, targets.y + YHight, targets.z));
+                Vector3 targetPos = target.transform.position;
+                transform.LookAt(new Vector3(targetPos.x, targetPos.y + YHight, targetPos.z));
                 float dist = Vector3.Distance(transform.position, target.transform.position);
                 // On arrival the enemy stops and starts the attack timer; it never resumes
                 // walking.

@@ -230,10 +230,10 @@ public class Enemy4 : MonoBehaviour
             //一直面向相机朝向
             transform.GetChild(0).rotation = Camera.main.transform.rotation;
             //朝向目标点
-            Vector3 vector3 = target.transform.position;
+            Vector3 targetPos = target.transform.position;
             // The look point is raised by YHight, which tilts the forward direction used by
             // Translate.
-            transform.LookAt(new Vector3(vector3.x, vector3.y + YHight, vector3.z));
+            transform.LookAt(new Vector3(targetPos.x, targetPos.y + YHight, targetPos.z));
             //计算到达目标距离
             float distance = Vector3.Distance(transform.position, target.transform.position);
             //判断是否到达终点

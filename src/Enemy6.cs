@@ -206,8 +206,8 @@ public class Enemy6 : MonoBehaviour
                 // Keeps the first child facing the camera so the health bar stays readable while
                 // the body turns.
                 transform.GetChild(0).rotation = Camera.main.transform.rotation;
-                Vector3 dis = target.transform.position;
-                transform.LookAt(new Vector3(dis.x, dis.y + YHight, dis.z));
+                Vector3 targetPos = target.transform.position;
+                transform.LookAt(new Vector3(targetPos.x, targetPos.y + YHight, targetPos.z));
                 float distance = Vector3.Distance(transform.position, target.transform.position);
                 // Once inside this radius, move is cleared and walking stops for good; nothing
                 // sets it back to true.

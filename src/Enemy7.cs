@@ -176,8 +176,8 @@ public class Enemy7 : MonoBehaviour
             {
                 PlayAnim("Walk", 1f);
                 transform.GetChild(0).rotation = Camera.main.transform.rotation;
-                Vector3 dis = target.transform.position;
-                transform.LookAt(new Vector3(dis.x, dis.y + YHight, dis.z));
+                Vector3 targetPos = target.transform.position;
+                transform.LookAt(new Vector3(targetPos.x, targetPos.y + YHight, targetPos.z));
                 float distance = Vector3.Distance(transform.position, target.transform.position);
                 // Once inside this radius, walking stops for good since move is never set back.
                 if (distance < TargetDistance)

@@ -153,8 +153,8 @@ public class Enemy9 : MonoBehaviour
             PlayAnim("Walk");
             // Keeps the health bar facing the camera while the body turns toward the target.
             transform.GetChild(0).rotation = Camera.main.transform.rotation; //滑动条旋转问题
-            Vector3 sp = target.transform.position;
-            transform.LookAt(new Vector3(sp.x, sp.y + YHight, sp.z));
+            Vector3 targetPos = target.transform.position;
+            transform.LookAt(new Vector3(targetPos.x, targetPos.y + YHight, targetPos.z));
             float dis = Vector3.Distance(this.transform.position, target.transform.position);
             // Inside TargetDistance movement stops; the Translate below still runs once this
             // frame.
