@@ -155,16 +155,16 @@ public class Enemy9 : MonoBehaviour
             transform.GetChild(0).rotation = Camera.main.transform.rotation; //滑动条旋转问题
             Vector3 targetPos = target.transform.position;
             transform.LookAt(new Vector3(targetPos.x, targetPos.y + YHight, targetPos.z));
-            float dis = Vector3.Distance(this.transform.position, target.transform.position);
+            float distance = Vector3.Distance(this.transform.position, target.transform.position);
             // Inside TargetDistance movement stops; the Translate below still runs once this
             // frame.
-            if (dis < TargetDistance)
+            if (distance < TargetDistance)
             {
                 ReachDestination();
             }
             // The step is capped at the remaining distance, so a fast enemy never passes the
             // target.
-            this.transform.Translate(Vector3.forward * Mathf.Min(speed * Time.deltaTime, dis));
+            this.transform.Translate(Vector3.forward * Mathf.Min(speed * Time.deltaTime, distance));
         }
         UpdateAnim();
     }
