@@ -72,7 +72,7 @@ public class Enemy2 : MonoBehaviour
     public Vector3 offset = new Vector3(0, 0, 0);
     public Transform canvasTransform;
 
-    private float temp;
+    private float baseSpeed;
     public GameObject[] Colors = new GameObject[3];
     void Start()
     {
@@ -90,7 +90,7 @@ public class Enemy2 : MonoBehaviour
         Colors[1] = this.gameObject.transform.GetChild(2).gameObject;
         Colors[2] = this.gameObject.transform.GetChild(3).gameObject;
         SetColor(0);
-        temp = speed;
+        baseSpeed = speed;
         // Skill2's charge damage is gated on this flag, so the leap hit lands at most once per
         // enemy.
         IsboolSkii1 = true;
@@ -376,7 +376,7 @@ public class Enemy2 : MonoBehaviour
             }
             if (Anima.GetCurrentAnimatorStateInfo(0).normalizedTime > 0.97f&& IsboolSkii1)
             {
-                speed = temp;
+                speed = baseSpeed;
                 target.GetComponent<My>().TakeDamage(Harm*2);
                 ReachDestination();
                 Anima.SetBool("Skill2", false);
