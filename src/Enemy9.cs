@@ -228,11 +228,11 @@ public class Enemy9 : MonoBehaviour
         // drops.
         int dropRoll = Random.Range(1, 101);
 
-        var expore = Instantiate(explosionEffect, new Vector3(this.transform.position.x + 0.5f, this.transform.position.y, this.transform.position.z), this.transform.rotation);
+        var exp = Instantiate(explosionEffect, new Vector3(this.transform.position.x + 0.5f, this.transform.position.y, this.transform.position.z), this.transform.rotation);
         //魔法掉落特效
         if (dropRoll <= Energyprobability)
         {
-            GameObject expore1 = Instantiate(explosionenergy, this.transform.position, this.transform.rotation);
+            GameObject energy = Instantiate(explosionenergy, this.transform.position, this.transform.rotation);
         }
         Destroy(gameObject);
     }
