@@ -214,11 +214,11 @@ public class Enemy9 : MonoBehaviour
         //伤害效果提示
         if (AndroidTouch._Instance.UIBool)
         {
-            GameObject explosion = Instantiate<GameObject>(prefabs);
+            GameObject go = Instantiate<GameObject>(prefabs);
             // The number is spawned at the enemy's screen position plus offset on the UI canvas.
-            explosion.transform.position = Camera.main.WorldToScreenPoint(transform.position) + offset;
-            explosion.GetComponent<Text>().text = (-id).ToString();
-            explosion.transform.SetParent(canvasTransform);
+            go.transform.position = Camera.main.WorldToScreenPoint(transform.position) + offset;
+            go.GetComponent<Text>().text = (-id).ToString();
+            go.transform.SetParent(canvasTransform);
         }
     }
 
