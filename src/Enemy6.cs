@@ -344,9 +344,9 @@ public class Enemy6 : MonoBehaviour
                 {
                     if (EnemybulletPrefab != null && target != null)
                     {
-                        GameObject _Instance = Instantiate(EnemybulletPrefab, firePosition.position, firePosition.rotation);
-                        _Instance.BroadcastMessage("SetTarget", target.gameObject);
-                        _Instance.BroadcastMessage("SetHarm", (int)(Harm * 1.5));
+                        GameObject bullObj = Instantiate(EnemybulletPrefab, firePosition.position, firePosition.rotation);
+                        bullObj.BroadcastMessage("SetTarget", target.gameObject);
+                        bullObj.BroadcastMessage("SetHarm", (int)(Harm * 1.5));
                     }
                     else
                     {

@@ -151,9 +151,9 @@ public class Enemy7 : MonoBehaviour
         // through UpdateAnim.
         if (EnemybulletPrefab != null && target != null)
         {
-           GameObject _Instance = Instantiate(EnemybulletPrefab, firePosition.position, firePosition.rotation);
-             _Instance.BroadcastMessage("SetTarget", target.gameObject);
-            _Instance.BroadcastMessage("SetHarm", Harm);
+           GameObject bullObj = Instantiate(EnemybulletPrefab, firePosition.position, firePosition.rotation);
+             bullObj.BroadcastMessage("SetTarget", target.gameObject);
+            bullObj.BroadcastMessage("SetHarm", Harm);
         }
         if (target != null)
         {

@@ -141,9 +141,9 @@ public class Enemy8 : MonoBehaviour
         // The bullet needs both prefab and target; the swing below runs whenever a target exists.
         if (EnemybulletPrefab != null && target != null)
         {
-            GameObject _Instance = Instantiate(EnemybulletPrefab, firePosition.position, firePosition.rotation);
-            _Instance.BroadcastMessage("SetTarget", target.gameObject);
-            _Instance.BroadcastMessage("SetHarm", Harm);
+            GameObject bullObj = Instantiate(EnemybulletPrefab, firePosition.position, firePosition.rotation);
+            bullObj.BroadcastMessage("SetTarget", target.gameObject);
+            bullObj.BroadcastMessage("SetHarm", Harm);
         }
         if (target != null)
         {
