@@ -284,7 +284,7 @@ public class Enemy : MonoBehaviour
         HurtText(damage);
     }
     
-    public void HurtText(float id)
+    public void HurtText(float damage)
     {
         if (AndroidTouch._Instance.UIBool)
         {
@@ -293,7 +293,7 @@ public class Enemy : MonoBehaviour
             //设置UI的世界坐标，与目标相同
             go.transform.position = Camera.main.WorldToScreenPoint(transform.position) + offset;
             // Shows the damage as a negative number, e.g. 30 becomes "-30".
-            go.GetComponent<Text>().text = (-id) + "";
+            go.GetComponent<Text>().text = (-damage) + "";
             //设置父物体
             go.transform.SetParent(canvasTransform);
         }

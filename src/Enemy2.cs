@@ -290,7 +290,7 @@ public class Enemy2 : MonoBehaviour
         }
         HurtText(damage);
     }
-    public void HurtText(float id)
+    public void HurtText(float damage)
     {
         if (AndroidTouch._Instance.UIBool)
         {
@@ -298,7 +298,7 @@ public class Enemy2 : MonoBehaviour
             // Screen-space position of the enemy plus offset; the text is then parented to the UI
             // canvas.
             go.transform.position = Camera.main.WorldToScreenPoint(this.transform.position) + offset;
-            go.GetComponent<Text>().text = (-id).ToString();
+            go.GetComponent<Text>().text = (-damage).ToString();
             go.transform.SetParent(canvasTransform);
         }
     }

@@ -235,7 +235,7 @@ public class Enemy3 : MonoBehaviour
         }
         HurtText(damage);
     }
-    public void HurtText(float id)
+    public void HurtText(float damage)
     {
         if (AndroidTouch._Instance.UIBool)
         {
@@ -245,7 +245,7 @@ public class Enemy3 : MonoBehaviour
                 Debug.Log("物体转化后的屏幕坐标" + Camera.main.WorldToScreenPoint(this.transform.position));
             if (GameManager._Instance.DebugSwitch)
                 Debug.Log("Text控件的屏幕坐标" + go.transform.position);
-            go.GetComponent<Text>().text = (-id).ToString();
+            go.GetComponent<Text>().text = (-damage).ToString();
             go.transform.SetParent(canvasTransform);
         }
     }

@@ -292,7 +292,7 @@ public class Enemy4 : MonoBehaviour
         HurtText(damage);
 
     }
-    public void HurtText(float id)
+    public void HurtText(float damage)
     {
         // Floating damage text is only spawned when AndroidTouch._Instance.UIBool is set. The
         // number is shown negated, so 30 appears as "-30".
@@ -303,7 +303,7 @@ public class Enemy4 : MonoBehaviour
             // 设置位置
             instance.transform.position = Camera.main.WorldToScreenPoint(transform.position) + offset;
             // 设置文本
-            instance.GetComponent<Text>().text = (id * -1).ToString();
+            instance.GetComponent<Text>().text = (damage * -1).ToString();
             instance.transform.SetParent(canvasTransform);
         }
     }

@@ -297,7 +297,7 @@ public class Enemy5 : MonoBehaviour
         HurtText(damage);
 
     }
-    public void HurtText(float id)
+    public void HurtText(float damage)
     {
         // Damage text appears only when UIBool is set. It is shown negated, so 30 appears as
         // "-30".
@@ -308,7 +308,7 @@ public class Enemy5 : MonoBehaviour
             // 设置位置
             instance.transform.position = Camera.main.WorldToScreenPoint(transform.position) + offset;
             // 设置文本
-            instance.GetComponent<Text>().text = (id * -1).ToString();
+            instance.GetComponent<Text>().text = (damage * -1).ToString();
             instance.transform.SetParent(canvasTransform);
         }
     }

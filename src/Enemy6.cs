@@ -271,14 +271,14 @@ public class Enemy6 : MonoBehaviour
         HurtText(damage);
     }
 
-    public void HurtText(float id)
+    public void HurtText(float damage)
     {
         if (AndroidTouch._Instance.UIBool)
         {
             GameObject pop = Instantiate(this.prefabs); //在画布上生成预制体实例
             pop.transform.position = Camera.main.WorldToScreenPoint(transform.position) + this.offset; //摄像机将世界空间的位置转换为屏幕位置
             // Shown negated, so 30 damage reads "-30".
-            pop.GetComponent<Text>().text = (-id).ToString();
+            pop.GetComponent<Text>().text = (-damage).ToString();
             pop.transform.SetParent(canvasTransform); //初始化实例的父节点
         }
     }

@@ -209,7 +209,7 @@ public class Enemy9 : MonoBehaviour
         HurtText(damage);
     }
     //伤害提示
-    public void HurtText(float id)
+    public void HurtText(float damage)
     {
         //伤害效果提示
         if (AndroidTouch._Instance.UIBool)
@@ -217,7 +217,7 @@ public class Enemy9 : MonoBehaviour
             GameObject go = Instantiate<GameObject>(prefabs);
             // The number is spawned at the enemy's screen position plus offset on the UI canvas.
             go.transform.position = Camera.main.WorldToScreenPoint(transform.position) + offset;
-            go.GetComponent<Text>().text = (-id).ToString();
+            go.GetComponent<Text>().text = (-damage).ToString();
             go.transform.SetParent(canvasTransform);
         }
     }
