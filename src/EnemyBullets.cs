@@ -44,17 +44,17 @@ public class EnemyBullets : MonoBehaviour
             }
             else
             {
-                Vector3 TarPos = target.transform.position;
-                transform.LookAt(TarPos);
+                Vector3 targetPos = target.transform.position;
+                transform.LookAt(targetPos);
 
                 // Tilt shrinks as the bullet closes in: at launch distance the ratio is 1 (45,
                 // clamped to 42), at half distance 22.5, near the target almost 0, so the arc
                 // flattens.
-                float Angle = Mathf.Min(1, Vector3.Distance(transform.position, TarPos) / distanceToTarget) * 45;
+                float Angle = Mathf.Min(1, Vector3.Distance(transform.position, targetPos) / distanceToTarget) * 45;
                 transform.rotation *= Quaternion.Euler(Mathf.Clamp(-Angle, -42, 42), 0, 0);
 
-                float Distin = Vector3.Distance(transform.position, target.transform.position);
-				if (Distin < 0.5f)
+                float distance = Vector3.Distance(transform.position, target.transform.position);
+				if (distance < 0.5f)
 				{
 					// Clearing move ends the loop, so damage is applied only once.
 					move = false;
@@ -63,7 +63,7 @@ public class EnemyBullets : MonoBehaviour
 				}             
 				// Step is capped at the remaining distance so a large frame time cannot carry the
 				// bullet past the target.
-				transform.Translate(Vector3.forward * Mathf.Min(speed * Time.deltaTime, Distin));
+				transform.Translate(Vector3.forward * Mathf.Min(speed * Time.deltaTime, distance));
             }
             
             yield return null;
