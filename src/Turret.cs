@@ -160,8 +160,7 @@ public class Turret : MonoBehaviour
             SellNum += _TowerCsv.Gold;
         }
         // The cast truncates 60%: a SellNum of 55 gives 33.
-        var GetCoin1 = (int)(SellNum * 0.6);
-        PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin") + GetCoin1);
+        PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin") + (int)(SellNum * 0.6));
         // Selling resets this slot to level 1, and the stats below are reloaded to match.
         PlayerPrefs.SetInt(TurretName, 1);
         TowerCsv _TowerCsvSell = DataCtrl.Instance.LoadTowerID(PlayerPrefs.GetInt(TurretName, 1));

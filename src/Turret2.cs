@@ -154,8 +154,7 @@ public class Turret2 : MonoBehaviour
             SellNum += _TurretCsv.Gold;
         }
         // The cast truncates toward zero after taking 60%.
-        var GetCoin1 = (int)(SellNum * 0.6);
-        PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin") + GetCoin1);
+        PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin") + (int)(SellNum * 0.6));
         PlayerPrefs.SetInt(TurretName, 1);
         TurretCsv _TurretCsvSell = DataCtrl.Instance.LoadTTurretID(PlayerPrefs.GetInt(TurretName, 1));
         Harm = _TurretCsvSell.Attack;

@@ -155,8 +155,7 @@ public class Turret3 : MonoBehaviour
             TurretSpeedCsv _TurretSpeedCsv = DataCtrl.Instance.LoadTTurretSpeedID(i);
             SellNum += _TurretSpeedCsv.Gold;
         }
-        var GetCoin1 = (int)(SellNum * 0.6);
-        PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin") + GetCoin1);
+        PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin") + (int)(SellNum * 0.6));
         PlayerPrefs.SetInt(TurretName, 1);
         TurretSpeedCsv _TurretSpeedCsvSell = DataCtrl.Instance.LoadTTurretSpeedID(PlayerPrefs.GetInt(TurretName,1));
         Harm = _TurretSpeedCsvSell.Attack;

@@ -160,8 +160,7 @@ public class Turret4 : MonoBehaviour
             SellNum += t1.Gold;
         }
         // Refund is 60% truncated, e.g. Gold totals of 100+150 = 250 give 150 coins.
-        int cc = (int)(SellNum * 0.6);
-        PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin") + cc);
+        PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin") + (int)(SellNum * 0.6));
         // Selling resets the saved level to 1, so the slot restarts at base stats.
         PlayerPrefs.SetInt(TurretName, 1);
 

@@ -180,8 +180,7 @@ public class Turret5 : MonoBehaviour
             SellNum += t1.Gold;
         }
         // Refund is 60% truncated, e.g. 100+200+300 = 600 gives 360 coins.
-        int cc = (int)(SellNum * 0.6);
-        PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin") + cc);
+        PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin") + (int)(SellNum * 0.6));
         // Selling resets the saved level to 1.
         PlayerPrefs.SetInt(TurretName, 1);
 

@@ -150,8 +150,7 @@ public class Turret6 : MonoBehaviour
             SellNum += t1.Gold;
         }
         // Refund is 60% truncated, e.g. a 250 total gives 150 coins.
-        int cc = (int)(SellNum * 0.6);
-        PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin") + cc);
+        PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin") + (int)(SellNum * 0.6));
         // Selling resets the saved level to 1.
         PlayerPrefs.SetInt(TurretName, 1);
 
