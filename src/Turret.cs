@@ -94,8 +94,7 @@ public class Turret : MonoBehaviour
     public string ReturnLV()
     {
         TowerCsv _TowerCsv = DataCtrl.Instance.LoadTowerID(PlayerPrefs.GetInt(TurretName, 1));
-        var str = _TowerCsv.LV.ToString();
-        return str;
+        return _TowerCsv.LV.ToString();
     }
     public void SetName(string str)
     {

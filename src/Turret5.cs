@@ -117,8 +117,7 @@ public class Turret5 : MonoBehaviour
     public string ReturnLV()
     {
         ThunderboltCsv t1 = Singleton<DataCtrl>.Instance.LoadThunderboltID(PlayerPrefs.GetInt(TurretName, 1));
-        string str = t1.LV.ToString();
-        return str;
+        return t1.LV.ToString();
     }
 
     public void SetName(string str)
