@@ -221,19 +221,19 @@ public class Turret : MonoBehaviour
 
             // Working copy of the targets. Each enemy shot is removed from it, so no enemy gets
             // two bullets in one volley.
-            List<GameObject> EnemysName = new List<GameObject>();
+            List<GameObject> targets = new List<GameObject>();
 
             #region 测试
-            if (EnemysName.Count > 0)
+            if (targets.Count > 0)
             {
-                foreach (var item in EnemysName)
+                foreach (var item in targets)
                 {
-                    EnemysName.Remove(item);
+                    targets.Remove(item);
                 }
             }
             foreach (var item in enemys)
             {
-                EnemysName.Add(item);
+                targets.Add(item);
             }
 
             // When only one enemy is present and it is not tagged Die, it gets one bullet and the
@@ -260,7 +260,7 @@ public class Turret : MonoBehaviour
             {
                 for (int i = 0; i < AttackEnemys; i++)
                 {
-                    foreach (var item in EnemysName)
+                    foreach (var item in targets)
                     {
                         if (item != null)
                         {
@@ -274,7 +274,7 @@ public class Turret : MonoBehaviour
 
                                 // The break that follows makes this removal safe: the foreach
                                 // never advances after the list has changed.
-                                EnemysName.Remove(item);
+                                targets.Remove(item);
                                 break;//跳出条件，避免给予子弹的敌人已经销毁
                             }
 
@@ -289,7 +289,7 @@ public class Turret : MonoBehaviour
                 for (int i = 0; i < enemys.Count; i++)
                 {
 
-                    foreach (var item in EnemysName)
+                    foreach (var item in targets)
                     {
                         if (item != null)
                         {
@@ -301,7 +301,7 @@ public class Turret : MonoBehaviour
                                 bullet_enemy.BroadcastMessage("SetTarget", item);
                                 bullet_enemy.BroadcastMessage("SetTA", gameObject);
 
-                                EnemysName.Remove(item);
+                                targets.Remove(item);
                                 break;//跳出条件，避免给予子弹的敌人已经销毁
                             }
 

@@ -183,19 +183,19 @@ public class Turret2 : MonoBehaviour
 
             // Working copy of the targets. Removing each enemy after it is shot keeps one volley
             // to one bullet per enemy.
-            List<GameObject> EnemysName = new List<GameObject>();
+            List<GameObject> targets = new List<GameObject>();
 
             #region 测试
-            if (EnemysName.Count > 0)
+            if (targets.Count > 0)
             {
-                foreach (var item in EnemysName)
+                foreach (var item in targets)
                 {
-                    EnemysName.Remove(item);
+                    targets.Remove(item);
                 }
             }
             foreach (var item in enemys2)
             {
-                EnemysName.Add(item);
+                targets.Add(item);
             }
 
             // A single live enemy gets one bullet. If it is tagged Die, control falls through to
@@ -220,7 +220,7 @@ public class Turret2 : MonoBehaviour
             {
                 for (int i = 0; i < AttackEnemys; i++)
                 {
-                    foreach (var item in EnemysName)
+                    foreach (var item in targets)
                     {
                         if (item != null)
                         {
@@ -234,7 +234,7 @@ public class Turret2 : MonoBehaviour
 
                                 // The removal is followed by break, so the foreach never continues
                                 // over the changed list.
-                                EnemysName.Remove(item);
+                                targets.Remove(item);
                                 break;//跳出条件，避免给予子弹的敌人已经销毁
                             }
 
@@ -249,7 +249,7 @@ public class Turret2 : MonoBehaviour
                 for (int i = 0; i < enemys2.Count; i++)
                 {
 
-                    foreach (var item in EnemysName)
+                    foreach (var item in targets)
                     {
                         if (item != null)
                         {
@@ -261,7 +261,7 @@ public class Turret2 : MonoBehaviour
                                 bullet_enemy.BroadcastMessage("SetTarget", item);
                                 bullet_enemy.BroadcastMessage("SetTA", gameObject);
 
-                                EnemysName.Remove(item);
+                                targets.Remove(item);
                                 break;//跳出条件，避免给予子弹的敌人已经销毁
                             }
 

@@ -185,17 +185,17 @@ public class Turret3 : MonoBehaviour
 
             // Working copy of the targets. Removing each enemy after it is shot means one bullet
             // per enemy in a volley.
-            List<GameObject> EnemysName = new List<GameObject>();
-            if (EnemysName.Count > 0)
+            List<GameObject> targets = new List<GameObject>();
+            if (targets.Count > 0)
             {
-                foreach (var item in EnemysName)
+                foreach (var item in targets)
                 {
-                    EnemysName.Remove(item);
+                    targets.Remove(item);
                 }
             }
             foreach (var item in enemys)
             {
-                EnemysName.Add(item);
+                targets.Add(item);
             }
 
             #region 测试
@@ -204,7 +204,7 @@ public class Turret3 : MonoBehaviour
             {
                 for (int i = 0; i < AttackEnemys; i++)
                 {
-                    foreach (var item in EnemysName)
+                    foreach (var item in targets)
                     {
                         if (item != null)
                         {
@@ -218,7 +218,7 @@ public class Turret3 : MonoBehaviour
 
                                 // The removal is followed by break, so the enumeration never
                                 // resumes over the changed list.
-                                EnemysName.Remove(item);
+                                targets.Remove(item);
                                 break;//跳出条件，避免给予子弹的敌人已经销毁
                             }
 
@@ -233,7 +233,7 @@ public class Turret3 : MonoBehaviour
                 for (int i = 0; i < enemys.Count; i++)
                 {
 
-                    foreach (var item in EnemysName)
+                    foreach (var item in targets)
                     {
                         if (item != null)
                         {
@@ -245,7 +245,7 @@ public class Turret3 : MonoBehaviour
                                 bullet_enemy.BroadcastMessage("SetTarget", item);
                                 bullet_enemy.BroadcastMessage("SetTA", gameObject);
 
-                                EnemysName.Remove(item);
+                                targets.Remove(item);
                                 break;//跳出条件，避免给予子弹的敌人已经销毁
                             }
 

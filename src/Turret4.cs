@@ -186,10 +186,10 @@ public class Turret4 : MonoBehaviour
         {
             // Targets are taken from this copy so each can be removed after one bullet without
             // touching enemys.
-            List<GameObject> bate = new List<GameObject>();
+            List<GameObject> targets = new List<GameObject>();
             foreach (var item in enemys)
             {
-                bate.Add(item);
+                targets.Add(item);
             }
             // Enough enemies: the first AttackEnemys live, non-Die ones each get one bullet, then
             // return so the next branches are not also run.
@@ -197,7 +197,7 @@ public class Turret4 : MonoBehaviour
             {
                 for (int i = 0; i < AttackEnemys; i++)
                 {
-                    foreach (var item in bate)
+                    foreach (var item in targets)
                     {
                         if (item != null)
                         {
@@ -208,7 +208,7 @@ public class Turret4 : MonoBehaviour
                                 bulletGO.BroadcastMessage("SetTA",gameObject);
                                 // Removing inside foreach is safe here only because break leaves
                                 // the loop right after.
-                                bate.Remove(item);
+                                targets.Remove(item);
                                 break;
                             }
                         }
@@ -221,7 +221,7 @@ public class Turret4 : MonoBehaviour
             {
                 for (int i = 0; i < enemys.Count; i++)
                 {
-                    foreach (var item in bate)
+                    foreach (var item in targets)
                     {
                         if (item != null)
                         {
@@ -230,7 +230,7 @@ public class Turret4 : MonoBehaviour
                                 GameObject bulletGO = Instantiate(bulletPrefab, firePosition.position, firePosition.rotation);
                                 bulletGO.BroadcastMessage("SetTarget", item);
                                 bulletGO.BroadcastMessage("SetTA", gameObject);
-                                bate.Remove(item);
+                                targets.Remove(item);
                                 break;
                             }
                         }

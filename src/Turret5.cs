@@ -208,10 +208,10 @@ public class Turret5 : MonoBehaviour
         }
         if (enemys.Count > 0)
         {
-            List<GameObject> bate = new List<GameObject>();
+            List<GameObject> targets = new List<GameObject>();
             foreach (var item in enemys)
             {
-                bate.Add(item);
+                targets.Add(item);
             }
             // A single enemy is handled first and returns, so the later branches never see count
             // 1.
@@ -235,7 +235,7 @@ public class Turret5 : MonoBehaviour
             {
                 for (int i = 0; i < AttackEnemys; i++)
                 {
-                    foreach (var item in bate)
+                    foreach (var item in targets)
                     {
                         if (item != null)
                         {
@@ -246,7 +246,7 @@ public class Turret5 : MonoBehaviour
                                 bulletGO.BroadcastMessage("SetTA", gameObject);
                                 // Removing inside foreach works only because break exits right
                                 // after.
-                                bate.Remove(item);
+                                targets.Remove(item);
                                 break;
                             }
                         }
@@ -259,7 +259,7 @@ public class Turret5 : MonoBehaviour
             {
                 for (int i = 0; i < enemys.Count; i++)
                 {
-                    foreach (var item in bate)
+                    foreach (var item in targets)
                     {
                         if (item != null)
                         {
@@ -268,7 +268,7 @@ public class Turret5 : MonoBehaviour
                                 GameObject bulletGO = Instantiate(bulletPrefab, item.transform.position, Quaternion.identity);
                                 bulletGO.BroadcastMessage("SetTarget", item);
                                 bulletGO.BroadcastMessage("SetTA", gameObject);
-                                bate.Remove(item);
+                                targets.Remove(item);
                                 break;
                             }
                         }

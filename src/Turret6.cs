@@ -175,10 +175,10 @@ public class Turret6 : MonoBehaviour
         if (enemys.Count > 0)
         {
             // Targets come from this copy so each can be removed after one bullet.
-            List<GameObject> bate = new List<GameObject>();
+            List<GameObject> targets = new List<GameObject>();
             foreach (var item in enemys)
             {
-                bate.Add(item);
+                targets.Add(item);
             }
             // Enough enemies: the first AttackEnemys live ones each get one bullet, then return so
             // the next branches are not also run.
@@ -186,7 +186,7 @@ public class Turret6 : MonoBehaviour
             {
                 for (int i = 0; i < AttackEnemys; i++)
                 {
-                    foreach (var item in bate)
+                    foreach (var item in targets)
                     {
                         if (item != null)
                         {
@@ -195,7 +195,7 @@ public class Turret6 : MonoBehaviour
                                 GameObject bulletGO = Instantiate(bulletPrefab, firePosition.position, firePosition.rotation);
                                 bulletGO.BroadcastMessage("SetTarget", item);
                                 bulletGO.BroadcastMessage("SetTA",gameObject);
-                                bate.Remove(item);
+                                targets.Remove(item);
                                 break;
                             }
                         }
@@ -208,7 +208,7 @@ public class Turret6 : MonoBehaviour
             {
                 for (int i = 0; i < enemys.Count; i++)
                 {
-                    foreach (var item in bate)
+                    foreach (var item in targets)
                     {
                         if (item != null)
                         {
@@ -217,7 +217,7 @@ public class Turret6 : MonoBehaviour
                                 GameObject bulletGO = Instantiate(bulletPrefab, firePosition.position, firePosition.rotation);
                                 bulletGO.BroadcastMessage("SetTarget", item);
                                 bulletGO.BroadcastMessage("SetTA", gameObject);
-                                bate.Remove(item);
+                                targets.Remove(item);
                                 break;
                             }
                         }
