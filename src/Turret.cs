@@ -326,20 +326,20 @@ public class Turret : MonoBehaviour
     /// </summary>
     void UpdateEnemys()
     {//引用子对象
-        List<int> temp = new List<int>();
+        List<int> nullIndices = new List<int>();
         for (int i = 0; i < enemys.Count; i++)
         {
             if (enemys[i] == null)
             {
-                temp.Add(i);
+                nullIndices.Add(i);
             }
         }
-        for (int i = 0; i < temp.Count; i++)
+        for (int i = 0; i < nullIndices.Count; i++)
         {
             // Indices were collected in ascending order. Each earlier removal shifts later items
             // left by one, so i is subtracted. Nulls at 1 and 3 become RemoveAt(1) and then
             // RemoveAt(2).
-            enemys.RemoveAt(temp[i] - i);
+            enemys.RemoveAt(nullIndices[i] - i);
 
         }
     }

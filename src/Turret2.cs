@@ -285,19 +285,19 @@ public class Turret2 : MonoBehaviour
     /// </summary>
     void UpdateEnemys()
     {//引用子对象
-        List<int> temp = new List<int>();
+        List<int> nullIndices = new List<int>();
         for (int i = 0; i < enemys2.Count; i++)
         {
             if (enemys2[i] == null)
             {
-                temp.Add(i);
+                nullIndices.Add(i);
             }
         }
-        for (int i = 0; i < temp.Count; i++)
+        for (int i = 0; i < nullIndices.Count; i++)
         {
             // Indices are ascending, and each earlier removal shifts later ones left by one, so i
             // is subtracted.
-            enemys2.RemoveAt(temp[i] - i);
+            enemys2.RemoveAt(nullIndices[i] - i);
 
         }
     }

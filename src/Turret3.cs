@@ -282,19 +282,19 @@ public class Turret3 : MonoBehaviour
     /// </summary>
     void UpdateEnemys()
     {//引用子对象
-        List<int> temp = new List<int>();
+        List<int> nullIndices = new List<int>();
         for (int i = 0; i < enemys.Count; i++)
         {
             if (enemys[i] == null)
             {
-                temp.Add(i);
+                nullIndices.Add(i);
             }
         }
-        for (int i = 0; i < temp.Count; i++)
+        for (int i = 0; i < nullIndices.Count; i++)
         {
             // Indices are ascending, and each earlier removal shifts later ones left by one, so i
             // is subtracted.
-            enemys.RemoveAt(temp[i] - i);
+            enemys.RemoveAt(nullIndices[i] - i);
 
         }
     }

@@ -261,22 +261,22 @@ public class Turret4 : MonoBehaviour
 
     /// <summary>
     /// Removes destroyed entries; each earlier removal shifts later indices down by one, hence
-    /// list[i] - i.
+    /// nullIndices[i] - i.
     /// </summary>
     void UpdateEnemys()
     {
-        List<int> list = new List<int>();
+        List<int> nullIndices = new List<int>();
         for (int i = 0; i < enemys.Count; i++)
         {
             if (enemys[i] == null)
             {
-                list.Add(i);
+                nullIndices.Add(i);
             }
         }
-        for (int i = 0; i < list.Count; i++)
+        for (int i = 0; i < nullIndices.Count; i++)
         {
             // e.g. nulls at 1 and 3: remove 1, then the old 3 is now at 2.
-            enemys.RemoveAt(list[i] - i);
+            enemys.RemoveAt(nullIndices[i] - i);
         }
     }
 }

@@ -286,19 +286,19 @@ public class Turret5 : MonoBehaviour
 
     void UpdateEnemys()
     {
-        List<int> list = new List<int>();
+        List<int> nullIndices = new List<int>();
         for (int i = 0; i < enemys.Count; i++)
         {
             if (enemys[i] == null)
             {
-                list.Add(i);
+                nullIndices.Add(i);
             }
         }
-        for (int i = 0; i < list.Count; i++)
+        for (int i = 0; i < nullIndices.Count; i++)
         {
             // Each earlier removal shifts later indices down by one, e.g. nulls at 0 and 2 become
             // RemoveAt(0) then RemoveAt(1).
-            enemys.RemoveAt(list[i] - i);
+            enemys.RemoveAt(nullIndices[i] - i);
         }
     }
 }

@@ -247,18 +247,18 @@ public class Turret6 : MonoBehaviour
 
     void UpdateEnemys()
     {
-        List<int> list = new List<int>();
+        List<int> nullIndices = new List<int>();
         for (int i = 0; i < enemys.Count; i++)
         {
             if (enemys[i] == null)
             {
-                list.Add(i);
+                nullIndices.Add(i);
             }
         }
-        for (int i = 0; i < list.Count; i++)
+        for (int i = 0; i < nullIndices.Count; i++)
         {
-            // Each earlier removal shifts later indices down by one, hence list[i] - i.
-            enemys.RemoveAt(list[i] - i);
+            // Each earlier removal shifts later indices down by one, hence nullIndices[i] - i.
+            enemys.RemoveAt(nullIndices[i] - i);
         }
     }
 }
