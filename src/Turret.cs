@@ -244,11 +244,11 @@ public class Turret : MonoBehaviour
                 {
                     if (!item.CompareTag("Die"))
                     {
-                        GameObject bullet_enemy = Instantiate(bulletPrefab, firePosition.position, firePosition.rotation);
+                        GameObject bulletGO = Instantiate(bulletPrefab, firePosition.position, firePosition.rotation);
                         // The bullet gets its target and then this tower. Each bullet is expected
                         // to handle these two messages.
-                        bullet_enemy.BroadcastMessage("SetTarget", item);
-                        bullet_enemy.BroadcastMessage("SetTA", gameObject);
+                        bulletGO.BroadcastMessage("SetTarget", item);
+                        bulletGO.BroadcastMessage("SetTA", gameObject);
                         return;
                     }
 
@@ -267,10 +267,10 @@ public class Turret : MonoBehaviour
                             if (!item.CompareTag("Die"))
                             {
                                 //实例化子弹
-                                GameObject bullet_enemy = Instantiate(bulletPrefab, firePosition.position, firePosition.rotation);
+                                GameObject bulletGO = Instantiate(bulletPrefab, firePosition.position, firePosition.rotation);
                                 //广播子弹功能
-                                bullet_enemy.BroadcastMessage("SetTarget", item);
-                                bullet_enemy.BroadcastMessage("SetTA", gameObject);
+                                bulletGO.BroadcastMessage("SetTarget", item);
+                                bulletGO.BroadcastMessage("SetTA", gameObject);
 
                                 // The break that follows makes this removal safe: the foreach
                                 // never advances after the list has changed.
@@ -296,10 +296,10 @@ public class Turret : MonoBehaviour
                             if (!item.CompareTag("Die"))
                             {
                                 //实例化子弹
-                                GameObject bullet_enemy = Instantiate(bulletPrefab, firePosition.position, firePosition.rotation);
+                                GameObject bulletGO = Instantiate(bulletPrefab, firePosition.position, firePosition.rotation);
                                 //广播子弹功能
-                                bullet_enemy.BroadcastMessage("SetTarget", item);
-                                bullet_enemy.BroadcastMessage("SetTA", gameObject);
+                                bulletGO.BroadcastMessage("SetTarget", item);
+                                bulletGO.BroadcastMessage("SetTA", gameObject);
 
                                 targets.Remove(item);
                                 break;//跳出条件，避免给予子弹的敌人已经销毁

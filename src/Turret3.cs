@@ -211,10 +211,10 @@ public class Turret3 : MonoBehaviour
                             if (!item.CompareTag("Die"))
                             {
                                 //实例化子弹
-                                GameObject bullet_enemy = Instantiate(bulletPrefab, firePosition.position, firePosition.rotation);
+                                GameObject bulletGO = Instantiate(bulletPrefab, firePosition.position, firePosition.rotation);
                                 //广播子弹功能
-                                bullet_enemy.BroadcastMessage("SetTarget", item);
-                                bullet_enemy.BroadcastMessage("SetTA", gameObject);
+                                bulletGO.BroadcastMessage("SetTarget", item);
+                                bulletGO.BroadcastMessage("SetTA", gameObject);
 
                                 // The removal is followed by break, so the enumeration never
                                 // resumes over the changed list.
@@ -240,10 +240,10 @@ public class Turret3 : MonoBehaviour
                             if (!item.CompareTag("Die"))
                             {
                                 //实例化子弹
-                                GameObject bullet_enemy = Instantiate(bulletPrefab, firePosition.position, firePosition.rotation);
+                                GameObject bulletGO = Instantiate(bulletPrefab, firePosition.position, firePosition.rotation);
                                 //广播子弹功能
-                                bullet_enemy.BroadcastMessage("SetTarget", item);
-                                bullet_enemy.BroadcastMessage("SetTA", gameObject);
+                                bulletGO.BroadcastMessage("SetTarget", item);
+                                bulletGO.BroadcastMessage("SetTA", gameObject);
 
                                 targets.Remove(item);
                                 break;//跳出条件，避免给予子弹的敌人已经销毁
@@ -260,9 +260,9 @@ public class Turret3 : MonoBehaviour
                 {
                     if (!item.CompareTag("Die"))
                     {
-                        GameObject bullet_enemy = Instantiate(bulletPrefab, firePosition.position, firePosition.rotation);
-                        bullet_enemy.BroadcastMessage("SetTarget", item);
-                        bullet_enemy.BroadcastMessage("SetTA", gameObject);
+                        GameObject bulletGO = Instantiate(bulletPrefab, firePosition.position, firePosition.rotation);
+                        bulletGO.BroadcastMessage("SetTarget", item);
+                        bulletGO.BroadcastMessage("SetTA", gameObject);
                         return;
                     }
 
