@@ -80,24 +80,24 @@ public class Turret4 : MonoBehaviour
         timer = attackRateTime;
         // Level defaults to 1 when no key is saved; the stats of that level's row replace the
         // inspector values.
-        TurretDownCsv t1 = Singleton<DataCtrl>.Instance.LoadTTurretDownID(PlayerPrefs.GetInt(TurretName, 1));
-        Harm =  (t1.Attack);
+        TurretDownCsv _TurretDownCsv = Singleton<DataCtrl>.Instance.LoadTTurretDownID(PlayerPrefs.GetInt(TurretName, 1));
+        Harm =  (_TurretDownCsv.Attack);
         // AttackSpeed is read as shots per 100 seconds, e.g. 50 gives one volley every 2 seconds;
         // it must not be zero.
-        attackRateTime = 100 / (t1.AttackSpeed);
-        SecKill = t1.Extra;
-        AttackRanger.radius = t1.AttackRange;
+        attackRateTime = 100 / (_TurretDownCsv.AttackSpeed);
+        SecKill = _TurretDownCsv.Extra;
+        AttackRanger.radius = _TurretDownCsv.AttackRange;
 
     }
     public void SetName(string str)
     {
         // The saved level key becomes "T4" plus the slot string, so each slot keeps its own level.
         TurretName = "T4" + str;
-        TurretDownCsv t1 = Singleton<DataCtrl>.Instance.LoadTTurretDownID(PlayerPrefs.GetInt(TurretName, 1));
-            Harm =  (t1.Attack);
-            attackRateTime = 100 / (t1.AttackSpeed);
-            SecKill = t1.Extra;
-            AttackRanger.radius = t1.AttackRange;
+        TurretDownCsv _TurretDownCsv = Singleton<DataCtrl>.Instance.LoadTTurretDownID(PlayerPrefs.GetInt(TurretName, 1));
+            Harm =  (_TurretDownCsv.Attack);
+            attackRateTime = 100 / (_TurretDownCsv.AttackSpeed);
+            SecKill = _TurretDownCsv.Extra;
+            AttackRanger.radius = _TurretDownCsv.AttackRange;
     }
     // Update is called once per frame
     void Update()
@@ -133,11 +133,11 @@ public class Turret4 : MonoBehaviour
             PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin") - Singleton<DataCtrl>.Instance.LoadTTurretDownID(PlayerPrefs.GetInt(TurretName, 1)).Gold);
             PlayerPrefs.SetInt(TurretName, PlayerPrefs.GetInt(TurretName, 1) + 1);
 
-            TurretDownCsv t1 = Singleton<DataCtrl>.Instance.LoadTTurretDownID(PlayerPrefs.GetInt(TurretName, 1));
-            Harm =  (t1.Attack);
-            attackRateTime = 100 / (t1.AttackSpeed);
-            SecKill = t1.Extra;
-            AttackRanger.radius = t1.AttackRange;
+            TurretDownCsv _TurretDownCsv = Singleton<DataCtrl>.Instance.LoadTTurretDownID(PlayerPrefs.GetInt(TurretName, 1));
+            Harm =  (_TurretDownCsv.Attack);
+            attackRateTime = 100 / (_TurretDownCsv.AttackSpeed);
+            SecKill = _TurretDownCsv.Extra;
+            AttackRanger.radius = _TurretDownCsv.AttackRange;
         }
         else
         {
@@ -156,19 +156,19 @@ public class Turret4 : MonoBehaviour
         // Refund sums Gold for levels 1 up to the current level inclusive.
         for (int i = 1; i <= PlayerPrefs.GetInt(TurretName, 1); i++)
         {
-            TurretDownCsv t1 = Singleton<DataCtrl>.Instance.LoadTTurretDownID(i);
-            SellNum += t1.Gold;
+            TurretDownCsv _TurretDownCsv = Singleton<DataCtrl>.Instance.LoadTTurretDownID(i);
+            SellNum += _TurretDownCsv.Gold;
         }
         // Refund is 60% truncated, e.g. Gold totals of 100+150 = 250 give 150 coins.
         PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin") + (int)(SellNum * 0.6));
         // Selling resets the saved level to 1, so the slot restarts at base stats.
         PlayerPrefs.SetInt(TurretName, 1);
 
-        TurretDownCsv t2 = Singleton<DataCtrl>.Instance.LoadTTurretDownID(PlayerPrefs.GetInt(TurretName, 1));
-        Harm = t2.Attack;
-        attackRateTime = 100 / (t2.AttackSpeed);
-        SecKill = t2.Extra;
-        AttackRanger.radius = t2.AttackRange;
+        TurretDownCsv _TurretDownCsvSell = Singleton<DataCtrl>.Instance.LoadTTurretDownID(PlayerPrefs.GetInt(TurretName, 1));
+        Harm = _TurretDownCsvSell.Attack;
+        attackRateTime = 100 / (_TurretDownCsvSell.AttackSpeed);
+        SecKill = _TurretDownCsvSell.Extra;
+        AttackRanger.radius = _TurretDownCsvSell.AttackRange;
         if (GameManager._Instance.DebugSwitch)
         {
             Debug.LogError("SellNum==" + SellNum);

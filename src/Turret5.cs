@@ -70,20 +70,20 @@ public class Turret5 : MonoBehaviour
         // Start timer full so the first enemy to arrive is shot at once.
         timer = attackRateTime;
         // Level defaults to 1 when no key is saved.
-        ThunderboltCsv t1 = Singleton<DataCtrl>.Instance.LoadThunderboltID(PlayerPrefs.GetInt(TurretName, 1));
-        Harm =  (t1.Attack);
+        ThunderboltCsv _ThunderboltCsv = Singleton<DataCtrl>.Instance.LoadThunderboltID(PlayerPrefs.GetInt(TurretName, 1));
+        Harm =  (_ThunderboltCsv.Attack);
         // AttackSpeed is shots per 100 seconds, e.g. 25 gives one volley every 4 seconds; it must
         // not be zero.
-        attackRateTime = 100 / (t1.AttackSpeed);
+        attackRateTime = 100 / (_ThunderboltCsv.AttackSpeed);
         // Here Extra sets how many enemies a volley can hit.
-        AttackEnemys = t1.Extra;
-        SecKill = t1.Extra2;
+        AttackEnemys = _ThunderboltCsv.Extra;
+        SecKill = _ThunderboltCsv.Extra2;
 
         if (GameManager._Instance.DebugSwitch)
         {
-            print(t1.AttackRange);
+            print(_ThunderboltCsv.AttackRange);
         }
-        AttackRanger.radius = t1.AttackRange;
+        AttackRanger.radius = _ThunderboltCsv.AttackRange;
     }
 
     // Update is called once per frame
@@ -116,25 +116,25 @@ public class Turret5 : MonoBehaviour
     /// </summary>
     public string ReturnLV()
     {
-        ThunderboltCsv t1 = Singleton<DataCtrl>.Instance.LoadThunderboltID(PlayerPrefs.GetInt(TurretName, 1));
-        return t1.LV.ToString();
+        ThunderboltCsv _ThunderboltCsv = Singleton<DataCtrl>.Instance.LoadThunderboltID(PlayerPrefs.GetInt(TurretName, 1));
+        return _ThunderboltCsv.LV.ToString();
     }
 
     public void SetName(string str)
     {
         // The saved level key becomes "T5" plus the slot string.
         TurretName = "T5" + str;
-        ThunderboltCsv t1 = Singleton<DataCtrl>.Instance.LoadThunderboltID(PlayerPrefs.GetInt(TurretName, 1));
-        Harm  = t1.Attack;
-        attackRateTime = 100 /t1.AttackSpeed;
-        AttackEnemys = t1.Extra;
-        SecKill = t1.Extra2;
+        ThunderboltCsv _ThunderboltCsv = Singleton<DataCtrl>.Instance.LoadThunderboltID(PlayerPrefs.GetInt(TurretName, 1));
+        Harm  = _ThunderboltCsv.Attack;
+        attackRateTime = 100 /_ThunderboltCsv.AttackSpeed;
+        AttackEnemys = _ThunderboltCsv.Extra;
+        SecKill = _ThunderboltCsv.Extra2;
 
         if (GameManager._Instance.DebugSwitch)
         {
-            print(t1.AttackRange);
+            print(_ThunderboltCsv.AttackRange);
         }
-        AttackRanger.radius = t1.AttackRange;
+        AttackRanger.radius = _ThunderboltCsv.AttackRange;
     }
     public void Upgrades()
     {
@@ -150,12 +150,12 @@ public class Turret5 : MonoBehaviour
             PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin") - Singleton<DataCtrl>.Instance.LoadThunderboltID(PlayerPrefs.GetInt(TurretName, 1)).Gold);
             PlayerPrefs.SetInt(TurretName, PlayerPrefs.GetInt(TurretName, 1) + 1);
 
-            ThunderboltCsv t1 = Singleton<DataCtrl>.Instance.LoadThunderboltID(PlayerPrefs.GetInt(TurretName, 1));
-            Harm =t1.Attack;
-            attackRateTime = 100 / t1.AttackSpeed;
-            AttackEnemys = t1.Extra;
-            SecKill = t1.Extra2;
-            AttackRanger.radius = t1.AttackRange;
+            ThunderboltCsv _ThunderboltCsv = Singleton<DataCtrl>.Instance.LoadThunderboltID(PlayerPrefs.GetInt(TurretName, 1));
+            Harm =_ThunderboltCsv.Attack;
+            attackRateTime = 100 / _ThunderboltCsv.AttackSpeed;
+            AttackEnemys = _ThunderboltCsv.Extra;
+            SecKill = _ThunderboltCsv.Extra2;
+            AttackRanger.radius = _ThunderboltCsv.AttackRange;
         }
        
         else
@@ -175,24 +175,24 @@ public class Turret5 : MonoBehaviour
         // Refund sums Gold for levels 1 up to the current level inclusive.
         for (int i = 1; i <= PlayerPrefs.GetInt(TurretName, 1); i++)
         {
-            ThunderboltCsv t1 = Singleton<DataCtrl>.Instance.LoadThunderboltID(i);
-            SellNum += t1.Gold;
+            ThunderboltCsv _ThunderboltCsv = Singleton<DataCtrl>.Instance.LoadThunderboltID(i);
+            SellNum += _ThunderboltCsv.Gold;
         }
         // Refund is 60% truncated, e.g. 100+200+300 = 600 gives 360 coins.
         PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin") + (int)(SellNum * 0.6));
         // Selling resets the saved level to 1.
         PlayerPrefs.SetInt(TurretName, 1);
 
-        ThunderboltCsv t2 = Singleton<DataCtrl>.Instance.LoadThunderboltID(PlayerPrefs.GetInt(TurretName, 1));
-        Harm = t2.Attack;
-        attackRateTime = 100 / t2.AttackSpeed;
-        AttackEnemys = t2.Extra;
-        SecKill = t2.Extra2;
+        ThunderboltCsv _ThunderboltCsvSell = Singleton<DataCtrl>.Instance.LoadThunderboltID(PlayerPrefs.GetInt(TurretName, 1));
+        Harm = _ThunderboltCsvSell.Attack;
+        attackRateTime = 100 / _ThunderboltCsvSell.AttackSpeed;
+        AttackEnemys = _ThunderboltCsvSell.Extra;
+        SecKill = _ThunderboltCsvSell.Extra2;
         if (GameManager._Instance.DebugSwitch)
         {
-            print(t2.AttackRange);
+            print(_ThunderboltCsvSell.AttackRange);
         }
-        AttackRanger.radius = t2.AttackRange;
+        AttackRanger.radius = _ThunderboltCsvSell.AttackRange;
 
         if (GameManager._Instance.DebugSwitch)
         {

@@ -71,25 +71,25 @@ public class Turret6 : MonoBehaviour
     {
         // Start timer full so the first enemy is shot at once.
         timer = attackRateTime;
-        BounceCsv t1 = Singleton<DataCtrl>.Instance.LoadBounceID(PlayerPrefs.GetInt(TurretName, 1));
-        Harm =  (t1.Attack);
+        BounceCsv _BounceCsv = Singleton<DataCtrl>.Instance.LoadBounceID(PlayerPrefs.GetInt(TurretName, 1));
+        Harm =  (_BounceCsv.Attack);
         // AttackSpeed is shots per 100 seconds, e.g. 50 gives a volley every 2 seconds; it must
         // not be zero.
-        attackRateTime = 100 / (t1.AttackSpeed);
-        AttackEnemys = t1.Extra;
-        SecKill2 = t1.Extra2;
-        AttackRanger.radius = t1.AttackRange;
+        attackRateTime = 100 / (_BounceCsv.AttackSpeed);
+        AttackEnemys = _BounceCsv.Extra;
+        SecKill2 = _BounceCsv.Extra2;
+        AttackRanger.radius = _BounceCsv.AttackRange;
     }
     public void SetName(string str)
     {
         // The saved level key becomes "T6" plus the slot string.
         TurretName = "T6" + str;
-        BounceCsv t1 = Singleton<DataCtrl>.Instance.LoadBounceID(PlayerPrefs.GetInt(TurretName, 1));
-        Harm =  (t1.Attack);
-        attackRateTime = 100 / (t1.AttackSpeed);
-        AttackEnemys = t1.Extra;
-        SecKill2 = t1.Extra2;
-        AttackRanger.radius = t1.AttackRange;
+        BounceCsv _BounceCsv = Singleton<DataCtrl>.Instance.LoadBounceID(PlayerPrefs.GetInt(TurretName, 1));
+        Harm =  (_BounceCsv.Attack);
+        attackRateTime = 100 / (_BounceCsv.AttackSpeed);
+        AttackEnemys = _BounceCsv.Extra;
+        SecKill2 = _BounceCsv.Extra2;
+        AttackRanger.radius = _BounceCsv.AttackRange;
     }
     // Update is called once per frame
     void Update()
@@ -122,12 +122,12 @@ public class Turret6 : MonoBehaviour
             PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin") - Singleton<DataCtrl>.Instance.LoadBounceID(PlayerPrefs.GetInt(TurretName, 1)).Gold);
             PlayerPrefs.SetInt(TurretName, PlayerPrefs.GetInt(TurretName, 1) + 1);
 
-            BounceCsv t1 = Singleton<DataCtrl>.Instance.LoadBounceID(PlayerPrefs.GetInt(TurretName, 1));
-            Harm =  (t1.Attack);
-            attackRateTime = 100 / (t1.AttackSpeed);
-            AttackEnemys = t1.Extra;
-            SecKill2 = t1.Extra2;
-            AttackRanger.radius = t1.AttackRange;
+            BounceCsv _BounceCsv = Singleton<DataCtrl>.Instance.LoadBounceID(PlayerPrefs.GetInt(TurretName, 1));
+            Harm =  (_BounceCsv.Attack);
+            attackRateTime = 100 / (_BounceCsv.AttackSpeed);
+            AttackEnemys = _BounceCsv.Extra;
+            SecKill2 = _BounceCsv.Extra2;
+            AttackRanger.radius = _BounceCsv.AttackRange;
         }
         else 
         {
@@ -146,20 +146,20 @@ public class Turret6 : MonoBehaviour
         // Refund sums Gold for levels 1 up to the current level inclusive.
         for (int i = 1; i <= PlayerPrefs.GetInt(TurretName, 1); i++)
         {
-            BounceCsv t1 = Singleton<DataCtrl>.Instance.LoadBounceID(i);
-            SellNum += t1.Gold;
+            BounceCsv _BounceCsv = Singleton<DataCtrl>.Instance.LoadBounceID(i);
+            SellNum += _BounceCsv.Gold;
         }
         // Refund is 60% truncated, e.g. a 250 total gives 150 coins.
         PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin") + (int)(SellNum * 0.6));
         // Selling resets the saved level to 1.
         PlayerPrefs.SetInt(TurretName, 1);
 
-        BounceCsv t2 = Singleton<DataCtrl>.Instance.LoadBounceID(PlayerPrefs.GetInt(TurretName, 1));
-        Harm = t2.Attack;
-        attackRateTime = 100 / (t2.AttackSpeed);
-        AttackEnemys = t2.Extra;
-        SecKill2 = t2.Extra2;
-        AttackRanger.radius = t2.AttackRange;
+        BounceCsv _BounceCsvSell = Singleton<DataCtrl>.Instance.LoadBounceID(PlayerPrefs.GetInt(TurretName, 1));
+        Harm = _BounceCsvSell.Attack;
+        attackRateTime = 100 / (_BounceCsvSell.AttackSpeed);
+        AttackEnemys = _BounceCsvSell.Extra;
+        SecKill2 = _BounceCsvSell.Extra2;
+        AttackRanger.radius = _BounceCsvSell.AttackRange;
         if (GameManager._Instance.DebugSwitch)
         {
             Debug.LogError("SellNum==" + SellNum);
