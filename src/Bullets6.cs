@@ -82,7 +82,7 @@ public class Bullets6 : MonoBehaviour
                 {
                     move = false;
                     DisBull();
-                    StartCoroutine(Shoot12345());
+                    StartCoroutine(NextHop());
                 }
                 // Clamping the step to dist keeps the bullet from passing the target within one
                 // frame.
@@ -92,7 +92,7 @@ public class Bullets6 : MonoBehaviour
         }
     }
 
-    IEnumerator Shoot12345()
+    IEnumerator NextHop()
     {
         yield return new WaitForSeconds(0.01f);
         // i counts hops already made; with iMax 5 the bullet hits at most six enemies.
