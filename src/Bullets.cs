@@ -102,12 +102,12 @@ public class Bullets : MonoBehaviour
             }
             else
             {
-                Vector3 TargetHight = target.transform.position;
-                transform.LookAt(new Vector3(TargetHight.x, TargetHight.y + YHight, TargetHight.z));
+                Vector3 targetPos = target.transform.position;
+                transform.LookAt(new Vector3(targetPos.x, targetPos.y + YHight, targetPos.z));
                 // Arc tilt, nose up. It is 45 degrees at launch and shrinks as the shell closes
                 // in. For example, with a start distance of 10 and 5 left, it is 22.5 degrees. The
                 // clamp caps it at 42.
-                float eularX = Mathf.Min(1, Vector3.Distance(transform.position, TargetHight) / distanceToTarget) * 45;
+                float eularX = Mathf.Min(1, Vector3.Distance(transform.position, targetPos) / distanceToTarget) * 45;
                 transform.rotation = transform.rotation * Quaternion.Euler(Mathf.Clamp(-eularX, -42, 42), 0, 0);
                 float distanceThisFrame = Vector3.Distance(transform.position, target.transform.position);
                 if (distanceThisFrame < 0.5f + YHight)

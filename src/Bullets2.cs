@@ -117,11 +117,11 @@ public class Bullets2 : MonoBehaviour
             }
             else
             {
-                Vector3 TargetHight = target.transform.position;
-                transform.LookAt(new Vector3(TargetHight.x, TargetHight.y + YHight, TargetHight.z));
+                Vector3 targetPos = target.transform.position;
+                transform.LookAt(new Vector3(targetPos.x, targetPos.y + YHight, targetPos.z));
                 // Tilt falls from 45 degrees toward 0 with the remaining share of the start
                 // distance. Halfway gives 22.5, and the clamp caps it at 42.
-                float eularX = Mathf.Min(1, Vector3.Distance(transform.position, TargetHight) / distanceToTarget) * 45;
+                float eularX = Mathf.Min(1, Vector3.Distance(transform.position, targetPos) / distanceToTarget) * 45;
                 transform.rotation = transform.rotation * Quaternion.Euler(Mathf.Clamp(-eularX, -42, 42), 0, 0);
                 float distanceThisFrame = Vector3.Distance(transform.position, target.transform.position);
                 if (distanceThisFrame < 0.5f + YHight)

@@ -110,11 +110,11 @@ public class Bullets3 : MonoBehaviour
             }
             else
             {
-                Vector3 TargetHight = target.transform.position;
-                transform.LookAt(new Vector3(TargetHight.x, TargetHight.y + YHight, TargetHight.z));
+                Vector3 targetPos = target.transform.position;
+                transform.LookAt(new Vector3(targetPos.x, targetPos.y + YHight, targetPos.z));
                 // Tilt is 45 degrees at launch and drops with the remaining distance. At a quarter
                 // of the distance left it is 11.25. It is capped at 42.
-                float eularX = Mathf.Min(1, Vector3.Distance(transform.position, TargetHight) / distanceToTarget) * 45;
+                float eularX = Mathf.Min(1, Vector3.Distance(transform.position, targetPos) / distanceToTarget) * 45;
                 transform.rotation = transform.rotation * Quaternion.Euler(Mathf.Clamp(-eularX, -42, 42), 0, 0);
                 float distanceThisFrame = Vector3.Distance(transform.position, target.transform.position);
                 if (distanceThisFrame < 0.5f + YHight)

@@ -74,8 +74,8 @@ public class Bullets6 : MonoBehaviour
             }
             else
             {
-                Vector3 targets = target.transform.position;
-                transform.LookAt(new Vector3(targets.x, targets.y + YHight, targets.z));
+                Vector3 targetPos = target.transform.position;
+                transform.LookAt(new Vector3(targetPos.x, targetPos.y + YHight, targetPos.z));
                 float  dist = Vector3.Distance(transform.position, target.transform.position);
                 // Hit radius is 0.5 plus YHight, so 1.0 for low targets and 1.5 for high ones.
                 if (dist < 0.5f + YHight)
