@@ -569,6 +569,20 @@ public class GameManager : MonoBehaviour
 
 
     /// <summary>
+    /// Saves the starter ids 0..count-1 as a kind's list and the last of them as its TnName, so a
+    /// turret bought later takes the next id.
+    /// </summary>
+    int[] SaveStarterIds(string kind, int count)
+    {
+        int[] ids = new int[count];
+        for (int i = 0; i < count; i++)
+            ids[i] = i;
+        MelranorPlayerprefs.SetIntArray(kind, ids);
+        PlayerPrefs.SetInt(kind + "Name", count - 1);
+        return ids;
+    }
+
+    /// <summary>
     /// 初始化生成炮塔
     /// </summary>
     public void Novice()
@@ -593,12 +607,8 @@ public class GameManager : MonoBehaviour
         //生成生萌新炮塔
 
         //T1
-        // Starter ids 0..n-1 are saved as each kind's list, and TnName holds the last of them, so a
-        // turret bought later takes the next id.
-        T1Array = new int[] { 0, 1 };
-        MelranorPlayerprefs.SetIntArray("T1", T1Array);
-        PlayerPrefs.SetInt("T1Name", 1);
-        for (int i = 0; i < 2; i++)
+        T1Array = SaveStarterIds("T1", 2);
+        for (int i = 0; i < T1Array.Length; i++)
         {
             if (_Instance.DebugSwitch)
                 print("T1Array==" + i + T1Array[i]);
@@ -614,10 +624,8 @@ public class GameManager : MonoBehaviour
         }
 
         //T2
-        T2Array = new int[] { 0, 1 };
-        MelranorPlayerprefs.SetIntArray("T2", T2Array);
-        PlayerPrefs.SetInt("T2Name", 1);
-        for (int i = 0; i < 2; i++)
+        T2Array = SaveStarterIds("T2", 2);
+        for (int i = 0; i < T2Array.Length; i++)
         {
             GameObject tempT2 = Instantiate(T2, new Vector3(Random.Range(0, 1f), 2, Random.Range(0, 2f)), Quaternion.identity, Gun);
             string T2Name = "T2" + i.ToString();
@@ -630,10 +638,8 @@ public class GameManager : MonoBehaviour
         }
 
         //T3
-        T3Array = new int[] { 0, 1 };
-        MelranorPlayerprefs.SetIntArray("T3", T3Array);
-        PlayerPrefs.SetInt("T3Name", 1);
-        for (int i = 0; i < 2; i++)
+        T3Array = SaveStarterIds("T3", 2);
+        for (int i = 0; i < T3Array.Length; i++)
         {
             GameObject tempT3 = Instantiate(T3, new Vector3(Random.Range(0, 1f), 2, Random.Range(0, 2f)), Quaternion.identity, Gun);
             string T3Name = "T3" + i.ToString();
@@ -646,10 +652,8 @@ public class GameManager : MonoBehaviour
         }
 
         //T4
-        T4Array = new int[] { 0, 1, 2, 3 };
-        MelranorPlayerprefs.SetIntArray("T4", T4Array);
-        PlayerPrefs.SetInt("T4Name", 3);
-        for (int i = 0; i < 4; i++)
+        T4Array = SaveStarterIds("T4", 4);
+        for (int i = 0; i < T4Array.Length; i++)
         {
             GameObject tempT4 = Instantiate(T4, new Vector3(Random.Range(0, 1f), 2, Random.Range(0, 2f)), Quaternion.identity, Gun);
             string T4Name = "T4" + i.ToString();
@@ -662,10 +666,8 @@ public class GameManager : MonoBehaviour
         }
 
         //T5
-        T5Array = new int[] { 0, 1, 2, 3 };
-        MelranorPlayerprefs.SetIntArray("T5", T5Array);
-        PlayerPrefs.SetInt("T5Name", 3);
-        for (int i = 0; i < 4; i++)
+        T5Array = SaveStarterIds("T5", 4);
+        for (int i = 0; i < T5Array.Length; i++)
         {
             GameObject tempT5 = Instantiate(T5, new Vector3(Random.Range(0, 1f), 2, Random.Range(0, 2f)), Quaternion.identity, Gun);
             string T5Name = "T5" + i.ToString();
@@ -678,10 +680,8 @@ public class GameManager : MonoBehaviour
         }
 
         //T6
-        T6Array = new int[] { 0 };
-        MelranorPlayerprefs.SetIntArray("T6", T6Array);
-        PlayerPrefs.SetInt("T6Name", 0);
-        for (int i = 0; i < 1; i++)
+        T6Array = SaveStarterIds("T6", 1);
+        for (int i = 0; i < T6Array.Length; i++)
         {
             GameObject tempT6 = Instantiate(T6, new Vector3(Random.Range(0, 1f), 2, Random.Range(0, 2f)), Quaternion.identity, Gun);
             string T6Name = "T6" + i.ToString();
